@@ -1,0 +1,42 @@
+namespace 電子処方箋環境チェック
+{
+    /// <summary>
+    /// Copies an existing file into the user's temp folder and deletes the copy on Dispose, so a
+    /// caller can hand the copy to other code and leave the source file untouched.
+    /// </summary>
+    public class TempFile : System.IDisposable
+    {
+        public string path;
+        public TempFile(string sMotoFile)
+        {
+            this.path = "";
+            try
+            {
+                // A missing source is not an error: path stays empty and Dispose then finds no
+                // file, so nothing is deleted.
+                if (System.IO.File.Exists(sMotoFile))
+                {
+                    // The copy keeps only the source file name, so two sources with the same name
+                    // in different folders map to the same temp path.
+                    this.path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetFileName(sMotoFile));
+                    // Overwrite is on, so a file already at that temp path is replaced rather than
+                    // causing a failure.
+                    System.IO.File.Copy(sMotoFile, this.path, true);
+                }
+            }
+            catch (System.Exception ex)
+            {
+                // Only the message is carried over, so the caller gets a plain Exception without
+                // the original type or stack.
+                throw new System.Exception(ex.Message);
+            }
+        }
+        public void Dispose()
+        {
+            if (System.IO.File.Exists(this.path))
+            {
+                System.IO.File.Delete(this.path);
+            }
+        }
+    }
+}
