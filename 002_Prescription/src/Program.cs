@@ -68,7 +68,7 @@ namespace Prescription
                 //設定画面表示
                 if (cmds[1].ToLower() == "/setting")
                 {
-                    frmAPISetting frm = new frmAPISetting();
+                    frmSetting frm = new frmSetting();
                     frm.ShowDialog();
                     return exeRtn;
                 }

@@ -430,7 +430,7 @@ namespace Prescription {
 				//タイマー監視処理
 				if(this.sd.appSettings.ChkInterval) {
 					this.lnWatch = 0;
-					this.lnInterval = this.sd.appSettings.Interval;
+					this.lnInterval = (long)this.sd.appSettings.Interval;
 					this.timer1.Start();
 				}
 				bWatch = true;

@@ -1514,6 +1514,7 @@ namespace Prescription
             this.txAPIkey.Margin = new System.Windows.Forms.Padding(4);
             this.txAPIkey.Name = "txAPIkey";
             this.txAPIkey.PasswordChar = '*';
+            this.txAPIkey.Tag = "APIキー";
             this.txAPIkey.Size = new System.Drawing.Size(209, 24);
             this.txAPIkey.TabIndex = 3;
             // 
@@ -1524,6 +1525,7 @@ namespace Prescription
             this.txPassPhrase.Margin = new System.Windows.Forms.Padding(4);
             this.txPassPhrase.Name = "txPassPhrase";
             this.txPassPhrase.PasswordChar = '*';
+            this.txPassPhrase.Tag = "パスフレーズ";
             this.txPassPhrase.Size = new System.Drawing.Size(370, 24);
             this.txPassPhrase.TabIndex = 2;
             // 
