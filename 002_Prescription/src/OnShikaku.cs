@@ -21,6 +21,8 @@ namespace Prescription
         public bool CreateCheckRequest(ChofukuCheck cfc, string sKey, bool bJiin, bool bDoui) { throw new NotImplementedException("issue 3"); }
         public ChofukuCheck ReadCheckResultFile(string sFileName) { throw new NotImplementedException("issue 3"); }
         public bool CreateCommCheck(string sKey) { throw new NotImplementedException("issue 3"); }
+        /// <summary>処方箋CSVの内容(文字列)を重複チェックデータに変換</summary>
+        private ChofukuCheck ParseShohouCSV(string sCSV) { throw new NotImplementedException("issue 3"); }
         #endregion
 
         #region 処方箋登録・変更・取消・控え (issue 4)
