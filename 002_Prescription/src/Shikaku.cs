@@ -25,6 +25,10 @@ namespace Prescription
         public bool DensiShohou { get; set; }
         public bool YakujoDoui { get; set; }
         public bool KensinDoui { get; set; }
+        /// <summary>資格有効性(StrUty.GetYuukouの文字)</summary>
+        public string Yuukou { get; set; } = "";
+        /// <summary>限度額適用認定証情報(StrUty.GetLimitの文字)</summary>
+        public string Gendo { get; set; } = "";
     }
 
     /// <summary>
