@@ -1,6 +1,12 @@
 namespace Prescription
 {
     using System;
+    using System.Collections.Generic;
+    using System.IO;
+    using System.Linq;
+    using System.Text;
+    using System.Xml;
+    using System.Xml.Linq;
     using 電子処方箋環境チェック;
 
     /// <summary>
@@ -8,21 +14,289 @@ namespace Prescription
     /// </summary>
     class OnShikaku : IDisposable
     {
+        #region 要求種別
+        public const string PRE_CHECK = "EPSsiDMP01";       // 重複投薬チェック事前処理
+        public const string CHECK = "EPSsiDMP02";           // 重複投薬チェック
+        public const string REGIST = "EPSsiPIR01";          // 処方箋登録
+        public const string CANCEL = "EPSsiPIR02";          // 処方箋取消
+        public const string CHANGE = "EPSsiPIR03";          // 処方箋変更
+        public const string CANCEL_UNDO = "EPSsiPIR04";     // 処方箋取消の取消
+        public const string CHANGE_UNDO = "EPSsiPIR05";     // 処方箋変更の取消
+        public const string HIKAE = "EPSsiPIR06";           // 処方箋控え
+        public const string ID_SEARCH = "EPSsiPIR07";       // 処方箋ID検索
+        public const string CHOZAI = "EPSsiDRR01";          // 調剤結果取得
+        public const string COMM = "EPSsiCOM01";            // 疎通確認
+        public const string YAKUREKI = "OQSsiPDF01";        // 薬剤情報PDF
+        public const string KENSIN = "OQSsiPDF02";          // 特定健診情報PDF
+        public const string DOUI = "OQSsiCNS01";            // 同意情報取得
+        #endregion
+
+        private const string RESULT_OK = "1";
+        private const string BAK_REQ = "req";
+        private const string BAK_RES = "res";
+
         private SetDoc sd = new SetDoc();
+
+        /// <summary>最後に作成した要求のファイル識別子</summary>
+        private string sReqID = "";
 
         public void Dispose()
         {
             GC.SuppressFinalize(this);
         }
 
-        #region 重複投薬チェック (issue 3)
-        public ChofukuCheck GetShohouCSVData(string sCSVFile) { throw new NotImplementedException("issue 3"); }
-        public bool CreatePreCheckRequest(ChofukuCheck cfc, string sKey) { throw new NotImplementedException("issue 3"); }
-        public bool CreateCheckRequest(ChofukuCheck cfc, string sKey, bool bJiin, bool bDoui) { throw new NotImplementedException("issue 3"); }
-        public ChofukuCheck ReadCheckResultFile(string sFileName) { throw new NotImplementedException("issue 3"); }
-        public bool CreateCommCheck(string sKey) { throw new NotImplementedException("issue 3"); }
+        #region 要求・応答
+        /// <summary>
+        /// 要求ファイルをReqDirに作成し、bWait時は応答ファイルをTimeOutCount秒まで待って読む
+        /// </summary>
+        /// <returns>bWait時：応答の処理結果が正常ならtrue(resに応答のMessageBody)、bWaitなし：作成できればtrue</returns>
+        private bool SendRequest(string sKind, string sKey, XElement body, bool bWait, out XElement res, bool bTimeOutErr = true)
+        {
+            res = null;
+            Encoding enc = StrUty.GetEnc(sd.appSettings.SJIS);
+            sReqID = StrUty.NotEmpty(sd.appSettings.FileIdent) ? sd.appSettings.FileIdent : sKey + DateTime.Now.ToString("yyyyMMddHHmmssfff");
+            string sReqFile = sKind + "req_" + sReqID + ".xml";
+
+            XDocument doc = new XDocument(new XDeclaration("1.0", enc.WebName, null),
+                new XElement("XmlMsg",
+                    new XElement("MessageHeader",
+                        new XElement("ProcessExecutionTime", DateTime.Now.ToString("yyyyMMddHHmmss")),
+                        new XElement("MedicalInstitutionCode", sd.appSettings.HospCode),
+                        new XElement("ArbitraryFileIdentifier", sReqID)),
+                    body));
+            using (XmlTextWriter wr = new XmlTextWriter(Path.Combine(sd.appSettings.ReqDir, sReqFile), enc))
+            {
+                doc.Save(wr);
+            }
+            TraceLog.Write("要求ファイル作成[" + sReqFile + "]");
+            FileUty.Backup(sd, BAK_REQ, sReqFile, doc, enc, "要求ファイルバックアップ");
+            if (!bWait)
+            {
+                return true;
+            }
+
+            string sResPath = Path.Combine(sd.appSettings.ResDir, sKind + "res_" + sReqID + ".xml");
+            DateTime dtLimit = DateTime.Now.AddSeconds((double)sd.appSettings.TimeOutCount);
+            while (!File.Exists(sResPath))
+            {
+                if (DateTime.Now > dtLimit)
+                {
+                    ErrorLog.Write("応答ファイルが作成されませんでした[" + Path.GetFileName(sResPath) + "]", null, false);
+                    if (bTimeOutErr)
+                    {
+                        ErrCode.SetErr(ErrCode.TIME_OUT);
+                    }
+                    return false;
+                }
+                System.Threading.Thread.Sleep(200);
+            }
+            res = ReadResponse(sResPath);
+            FileUty.Move(sd, sResPath, BAK_RES);
+            return IsResultOK(res);
+        }
+
+        /// <summary>応答ファイルを読み、MessageBodyを返す(ヘッダーの識別子・日時はMessageBodyの属性に写す)</summary>
+        private XElement ReadResponse(string sResPath)
+        {
+            XDocument doc = null;
+            // 書込み中のファイルは読めないため、少し待って読み直す
+            for (int i = 0; doc == null; i++)
+            {
+                try
+                {
+                    using (TempFile tf = new TempFile(sResPath))
+                    {
+                        doc = XDocument.Load(tf.path);
+                    }
+                }
+                catch (Exception)
+                {
+                    if (i >= 10)
+                    {
+                        throw;
+                    }
+                    System.Threading.Thread.Sleep(200);
+                }
+            }
+            XElement header = doc.Root.Element("MessageHeader");
+            XElement body = doc.Root.Element("MessageBody");
+            body.SetAttributeValue("ArbitraryFileIdentifier", StrUty.GetValue(header.Element("ArbitraryFileIdentifier")));
+            body.SetAttributeValue("ProcessExecutionTime", StrUty.GetValue(header.Element("ProcessExecutionTime")));
+            return body;
+        }
+
+        /// <summary>処理結果が正常か(異常時は結果メッセージをエラーログに出力)</summary>
+        private bool IsResultOK(XElement res)
+        {
+            if (StrUty.GetValue(res.Element("ProcessingResultStatus")) == RESULT_OK)
+            {
+                return true;
+            }
+            ErrorLog.Write("処理結果エラー：" + StrUty.GetValue(res.Element("ProcessingResultCode")) + " " + StrUty.GetValue(res.Element("ProcessingResultMessage")), null, false);
+            return false;
+        }
+
+        /// <summary>被保険者証の記号・番号等の要素</summary>
+        private static XElement[] InsuredElements(string sHknNo, string sKigo, string sBango, string sEdaban)
+        {
+            return new XElement[] {
+                new XElement("InsurerNumber", sHknNo),
+                new XElement("InsuredCardSymbol", sKigo),
+                new XElement("InsuredIdentificationNumber", sBango),
+                new XElement("InsuredBranchNumber", sEdaban) };
+        }
+        #endregion
+
+        #region 重複投薬チェック
+        /// <summary>
+        /// 処方箋CSVファイルを読み、重複チェックデータに変換
+        /// </summary>
+        public ChofukuCheck GetShohouCSVData(string sCSVFile)
+        {
+            using (TempFile tf = new TempFile(sCSVFile))
+            {
+                Encoding enc = StrUty.GetFileEncode(tf.path);
+                string sCSV = File.ReadAllText(tf.path, enc);
+                if (sCSV.Contains("[FALLBACK]"))
+                {
+                    ErrorLog.Write("[処方箋CSV読込]：文字エンコードが不明です[" + sCSVFile + "]", null, false);
+                    ErrCode.SetErr(ErrCode.CSV_ENCODE_ERR);
+                    return null;
+                }
+                return ParseShohouCSV(sCSV);
+            }
+        }
+
         /// <summary>処方箋CSVの内容(文字列)を重複チェックデータに変換</summary>
-        private ChofukuCheck ParseShohouCSV(string sCSV) { throw new NotImplementedException("issue 3"); }
+        private ChofukuCheck ParseShohouCSV(string sCSV)
+        {
+            ChofukuCheck cfc = new ChofukuCheck();
+            cfc.CSV = sCSV.Replace("\r\n", "\n");
+            bool bPatient = false;
+            foreach (string sLine in cfc.CSV.Split('\n'))
+            {
+                if (StrUty.IsEmpty(sLine.Trim()))
+                {
+                    continue;
+                }
+                string[] v = sLine.Trim().Split(',');
+                int iRecord;
+                if (!int.TryParse(v[0], out iRecord))
+                {
+                    ErrorLog.Write("[処方箋CSV読込]：レコード番号が不正です[" + sLine + "]", null, false);
+                    ErrCode.SetErr(ErrCode.SYOHOUCSV_ERR);
+                    return null;
+                }
+                switch (iRecord)
+                {
+                    case 11:    // 患者氏名
+                        cfc.PtID = StrUty.GetArrayVlue(v, 1);
+                        cfc.Name = StrUty.GetArrayVlue(v, 2);
+                        bPatient = true;
+                        break;
+                    case 22:    // 保険者番号
+                        cfc.HknNo = StrUty.GetArrayVlue(v, 1);
+                        break;
+                    case 23:    // 被保険者証記号・番号・枝番
+                        cfc.Kigo = StrUty.GetArrayVlue(v, 1);
+                        cfc.Bango = StrUty.GetArrayVlue(v, 2);
+                        cfc.Edaban = StrUty.GetArrayVlue(v, 4);
+                        break;
+                    case 201:   // 薬品
+                        ChofukuDrug drug = new ChofukuDrug();
+                        drug.DrugCode = StrUty.GetArrayVlue(v, 5);
+                        drug.DrugName = StrUty.GetArrayVlue(v, 6);
+                        drug.Amount = StrUty.GetArrayVlue(v, 7);
+                        drug.Unit = StrUty.GetArrayVlue(v, 9);
+                        cfc.DrugList.Add(drug);
+                        break;
+                }
+            }
+            if (!bPatient || cfc.DrugList.Count == 0)
+            {
+                ErrorLog.Write("[処方箋CSV読込]：患者または薬品のレコードがありません", null, false);
+                ErrCode.SetErr(ErrCode.SYOHOUCSV_ERR);
+                return null;
+            }
+            return cfc;
+        }
+
+        /// <summary>
+        /// 重複投薬チェック事前処理(応答を待つ)
+        /// </summary>
+        public bool CreatePreCheckRequest(ChofukuCheck cfc, string sKey)
+        {
+            XElement res;
+            return SendRequest(PRE_CHECK, sKey, new XElement("MessageBody", InsuredElements(cfc.HknNo, cfc.Kigo, cfc.Bango, cfc.Edaban)), true, out res);
+        }
+
+        /// <summary>
+        /// 重複投薬チェック要求(応答はResDirの監視またはReadCheckResultFileで読む)
+        /// </summary>
+        /// <param name="bJiin">自院の登録処方も対象にする</param>
+        /// <param name="bDoui">患者の同意あり</param>
+        public bool CreateCheckRequest(ChofukuCheck cfc, string sKey, bool bJiin, bool bDoui)
+        {
+            XElement res;
+            XElement body = new XElement("MessageBody", InsuredElements(cfc.HknNo, cfc.Kigo, cfc.Bango, cfc.Edaban),
+                new XElement("PrescriptionInformation", StrUty.ToBase64String(cfc.CSV)),
+                new XElement("OwnInstitutionCheck", bJiin ? "1" : "0"),
+                new XElement("ConsentFlag", bDoui ? "1" : "0"));
+            bool bRtn = SendRequest(CHECK, sKey, body, false, out res);
+            cfc.UUID = sReqID;
+            return bRtn;
+        }
+
+        /// <summary>
+        /// 重複投薬チェック結果を読み、チェック一覧の該当データに反映(一覧に無ければ追加)
+        /// </summary>
+        public ChofukuCheck ReadCheckResultFile(string sFileName)
+        {
+            XElement res = ReadResponse(sFileName);
+            string sID = res.Attribute("ArbitraryFileIdentifier").Value;
+            ChofukuCheck cfc = Program.ChkTable.GetChofukuFromUUID(sID);
+            if (cfc == null)
+            {
+                cfc = new ChofukuCheck();
+                cfc.UUID = sID;
+                cfc.PtID = StrUty.GetValue(res.Element("PatientId"));
+                cfc.Name = StrUty.GetValue(res.Element("Name"));
+                cfc.HknNo = StrUty.GetValue(res.Element("InsurerNumber"));
+                cfc.Kigo = StrUty.GetValue(res.Element("InsuredCardSymbol"));
+                cfc.Bango = StrUty.GetValue(res.Element("InsuredIdentificationNumber"));
+                cfc.Edaban = StrUty.GetValue(res.Element("InsuredBranchNumber"));
+                Program.ChkTable.ChofukuCheckList.Add(cfc);
+            }
+            cfc.CheckDate = StrUty.GetDateValue(res.Attribute("ProcessExecutionTime").Value);
+            cfc.ChofukuList.Clear();
+            foreach (XElement dup in res.Descendants("Duplicate"))
+            {
+                ChofukuDrug drug = new ChofukuDrug();
+                drug.DrugCode = StrUty.GetValue(dup.Element("DrugCode"));
+                drug.DrugName = StrUty.GetValue(dup.Element("DrugName"));
+                drug.ShohouDate = StrUty.GetDateValue(StrUty.GetValue(dup.Element("PrescriptionDate")));
+                drug.Kikan = StrUty.GetValue(dup.Element("MedicalInstitutionName"));
+                cfc.ChofukuList.Add(drug);
+            }
+            if (!IsResultOK(res))
+            {
+                cfc.Result = "エラー";
+            }
+            else
+            {
+                cfc.Result = cfc.ChofukuList.Count > 0 ? "重複あり" : "重複なし";
+            }
+            return cfc;
+        }
+
+        /// <summary>
+        /// 疎通確認(応答を待つ)
+        /// </summary>
+        public bool CreateCommCheck(string sKey)
+        {
+            XElement res;
+            return SendRequest(COMM, sKey, new XElement("MessageBody"), true, out res, false);
+        }
         #endregion
 
         #region 処方箋登録・変更・取消・控え (issue 4)

@@ -1,0 +1,180 @@
+#!/usr/bin/env python3
+"""Stand-in for the online eligibility terminal's file interface, which carries the national
+e-prescription service. It is not the service: it watches the request folder, answers each
+`<kind>req_<id>.xml` with `<kind>res_<id>.xml` in the response folder, and keeps what it was sent
+(registered prescriptions) in a state folder of its own, so that later requests are answered
+from it. A request it cannot read gets an error answer.
+
+    python3 stubs/terminal.py --req REQDIR --res RESDIR [--state DIR]
+"""
+import argparse, base64, json, os, random, re, sys, time
+import xml.etree.ElementTree as ET
+from datetime import datetime
+
+
+def decode_xml(data):
+    """Parses request bytes in the encoding the XML declaration names (UTF-8 or Shift_JIS)."""
+    m = re.match(rb'<\?xml[^>]*encoding=["\']([^"\']+)', data)
+    enc = m.group(1).decode() if m else "utf-8"
+    text = data.decode(enc)
+    return ET.fromstring(re.sub(r'^\s*<\?xml[^>]*\?>', '', text)), enc
+
+
+def text(el, name):
+    found = el.find(name) if el is not None else None
+    return (found.text or "") if found is not None else ""
+
+
+def csv_records(csv):
+    """Prescription CSV records: {record number: [fields of each line]}."""
+    recs = {}
+    for line in csv.replace("\r\n", "\n").split("\n"):
+        v = line.strip().split(",")
+        if v[0].isdigit():
+            recs.setdefault(v[0], []).append(v)
+    return recs
+
+
+def field(recs, rec, i):
+    rows = recs.get(rec) or [[]]
+    return rows[0][i] if len(rows[0]) > i else ""
+
+
+class Terminal:
+    def __init__(self, state):
+        self.state = state
+        os.makedirs(state, exist_ok=True)
+        self.path = os.path.join(state, "prescriptions.json")
+        self.rx = json.load(open(self.path, encoding="utf-8")) if os.path.exists(self.path) else []
+
+    def save(self):
+        with open(self.path, "w", encoding="utf-8") as f:
+            json.dump(self.rx, f, ensure_ascii=False, indent=1)
+
+    def insured(self, body):
+        return [text(body, n) for n in ("InsurerNumber", "InsuredCardSymbol",
+                                        "InsuredIdentificationNumber", "InsuredBranchNumber")]
+
+    def find(self, pid):
+        return next((p for p in self.rx if p["id"] == pid), None)
+
+    def payload_csv(self, body):
+        """The prescription CSV carried as Base64 (of the CSV itself)."""
+        return base64.b64decode(text(body, "PrescriptionInformation")).decode("utf-8")
+
+    # --- kinds -------------------------------------------------------------
+    def com01(self, hosp, body):
+        return []
+
+    def dmp01(self, hosp, body):
+        return []
+
+    def dmp02(self, hosp, body):
+        """Duplicate check: each drug of the new prescription that a registered prescription of
+        the same insured person already holds, with that prescription's date."""
+        recs = csv_records(self.payload_csv(body))
+        codes = {r[5] for r in recs.get("201", []) if len(r) > 6}
+        own, consent = text(body, "OwnInstitutionCheck") == "1", text(body, "ConsentFlag") == "1"
+        dup = ET.Element("DuplicateList")
+        for p in self.rx:
+            if p["status"] != "registered" or p["insured"] != self.insured(body):
+                continue
+            if p["hosp"] == hosp and not own:
+                continue
+            for d in p["drugs"]:
+                if d["code"] in codes:
+                    e = ET.SubElement(dup, "Duplicate")
+                    for n, v in (("DrugCode", d["code"]), ("DrugName", d["name"]),
+                                 ("PrescriptionDate", p["date"]),
+                                 ("MedicalInstitutionName", p["hospname"] if consent else "")):
+                        ET.SubElement(e, n).text = v
+        return self.insured_out(body) + [("PatientId", field(recs, "11", 1)),
+                                         ("Name", field(recs, "11", 2)), dup]
+
+    def insured_out(self, body):
+        return [(n, text(body, n)) for n in ("InsurerNumber", "InsuredCardSymbol",
+                                              "InsuredIdentificationNumber", "InsuredBranchNumber")]
+
+    def pir01(self, hosp, body):
+        """Registration: keeps the prescription and issues its ID and access code."""
+        csv = self.payload_csv(body)
+        recs = csv_records(csv)
+        p = {"id": "%020d" % random.randrange(10 ** 19, 10 ** 20), "access": "%04d" % random.randrange(10000),
+             "hosp": hosp, "hospname": field(recs, "1", 4), "insured": self.insured(body),
+             "patient": field(recs, "11", 1), "name": field(recs, "11", 2), "date": field(recs, "51", 1),
+             "status": "registered", "payload": text(body, "PrescriptionInformation"),
+             "drugs": [{"code": r[5], "name": r[6]} for r in recs.get("201", []) if len(r) > 6]}
+        self.rx.append(p)
+        self.save()
+        return self.registered(p)
+
+    def registered(self, p):
+        return [("PrescriptionId", p["id"]), ("AccessCode", p["access"]), ("PatientId", p["patient"]),
+                ("Name", p["name"]), ("PrescriptionDate", p["date"])]
+
+    KINDS = {"EPSsiCOM01": com01, "EPSsiDMP01": dmp01, "EPSsiDMP02": dmp02, "EPSsiPIR01": pir01}
+
+    # --- files -------------------------------------------------------------
+    def answer(self, req_path, res_dir):
+        name = os.path.basename(req_path)
+        kind, ident = name.split("req_", 1)
+        data = open(req_path, "rb").read()
+        enc, hosp, items = "utf-8", "", []
+        try:
+            root, enc = decode_xml(data)
+            hosp = text(root.find("MessageHeader"), "MedicalInstitutionCode")
+            ident = text(root.find("MessageHeader"), "ArbitraryFileIdentifier") or ident[:-4]
+            items = [("ProcessingResultStatus", "1")] + self.KINDS[kind](self, hosp, root.find("MessageBody"))
+        except ServiceError as e:
+            items = [("ProcessingResultStatus", "2"), ("ProcessingResultCode", e.code),
+                     ("ProcessingResultMessage", str(e))]
+        except Exception as e:
+            items = [("ProcessingResultStatus", "2"), ("ProcessingResultCode", "EPSE9999"),
+                     ("ProcessingResultMessage", "要求を読めません: %s" % e)]
+            ident = ident[:-4] if ident.endswith(".xml") else ident
+        msg = ET.Element("XmlMsg")
+        head = ET.SubElement(msg, "MessageHeader")
+        for n, v in (("ProcessExecutionTime", datetime.now().strftime("%Y%m%d%H%M%S")),
+                     ("MedicalInstitutionCode", hosp), ("ArbitraryFileIdentifier", ident)):
+            ET.SubElement(head, n).text = v
+        body = ET.SubElement(msg, "MessageBody")
+        for it in items:
+            if isinstance(it, tuple):
+                ET.SubElement(body, it[0]).text = it[1]
+            else:
+                body.append(it)
+        out = ('<?xml version="1.0" encoding="%s"?>' % enc + ET.tostring(msg, encoding="unicode")).encode(enc)
+        res = os.path.join(res_dir, kind + "res_" + ident + ".xml")
+        with open(res, "wb") as f:
+            f.write(out)
+        os.remove(req_path)
+        return res
+
+
+class ServiceError(Exception):
+    def __init__(self, code, message):
+        super().__init__(message)
+        self.code = code
+
+
+def main():
+    ap = argparse.ArgumentParser()
+    ap.add_argument("--req", required=True)
+    ap.add_argument("--res", required=True)
+    ap.add_argument("--state", default=os.path.join(os.path.dirname(os.path.abspath(__file__)), "state"))
+    a = ap.parse_args()
+    t = Terminal(a.state)
+    for d in (a.req, a.res):
+        os.makedirs(d, exist_ok=True)
+    print("terminal stand-in: %s -> %s" % (a.req, a.res), flush=True)
+    while True:
+        for name in sorted(os.listdir(a.req)):
+            path = os.path.join(a.req, name)
+            # a file still being written is left for the next round
+            if "req_" in name and name.endswith(".xml") and time.time() - os.path.getmtime(path) > 0.3:
+                print("answered", t.answer(path, a.res), flush=True)
+        time.sleep(0.2)
+
+
+if __name__ == "__main__":
+    main()
