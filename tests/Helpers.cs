@@ -35,6 +35,46 @@ namespace Prescription.Tests
             return sd;
         }
 
+        /// <summary>リポジトリのstubsフォルダ</summary>
+        public static string Stubs { get { return Path.GetFullPath(Path.Combine(Dir, "..", "..", "..", "..", "stubs")); } }
+
+        /// <summary>
+        /// 資格確認端末の代替(stubs/terminal.py)を作業フォルダで起動し、設定をそのフォルダに向ける
+        /// </summary>
+        public static Terminal StartTerminal(string sWork, Action<MySetting> edit = null)
+        {
+            NewSetting(s =>
+            {
+                s.ReqDir = Path.Combine(sWork, "req");
+                s.ResDir = Path.Combine(sWork, "res");
+                s.CSVDir = Path.Combine(sWork, "csv");
+                s.HospCode = "1312345678";
+                s.TimeOutCount = 10;
+                edit?.Invoke(s);
+            });
+            foreach (string d in new[] { "req", "res", "csv" }) Directory.CreateDirectory(Path.Combine(sWork, d));
+            var psi = new ProcessStartInfo("python3", string.Format("\"{0}\" --req \"{1}/req\" --res \"{1}/res\" --state \"{1}/state\"", Path.Combine(Stubs, "terminal.py"), sWork));
+            psi.UseShellExecute = false;
+            psi.RedirectStandardOutput = true;
+            Process p = Process.Start(psi);
+            p.StandardOutput.ReadLine();    // 起動メッセージ
+            return new Terminal(p);
+        }
+
+        /// <summary>終了時に代替プロセスを止める</summary>
+        public class Terminal : IDisposable
+        {
+            private Process p;
+            public Terminal(Process p) { this.p = p; }
+            public void Dispose() { p.Kill(); p.WaitForExit(); p.Dispose(); }
+        }
+
+        /// <summary>試験データ(tests/data)のファイル</summary>
+        public static string Data(string sName)
+        {
+            return Path.GetFullPath(Path.Combine(Dir, "..", "..", "..", "data", sName));
+        }
+
         /// <summary>プログラムをコマンドで起動し、終了コードと標準出力を返す</summary>
         public static int Run(out string sOut, params string[] args)
         {
