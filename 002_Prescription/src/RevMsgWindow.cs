@@ -27,9 +27,6 @@ namespace Prescription
             MinimizeBox = false;
             ShowInTaskbar = false;
             TopMost = true;
-            AutoSize = true;
-            AutoSizeMode = AutoSizeMode.GrowAndShrink;
-            Padding = new Padding(12);
 
             picIcon.Size = new Size(32, 32);
             picIcon.Location = new Point(12, 12);
@@ -107,6 +104,7 @@ namespace Prescription
             pnlButton.PerformLayout();
             int iWidth = System.Math.Max(lblMessage.Right, pnlButton.Right);
             pnlButton.Left = iWidth - pnlButton.Width;
+            ClientSize = new Size(iWidth + 12, pnlButton.Bottom + 12);
         }
 
         public void SetDefButton(MessageBoxDefaultButton def)
