@@ -67,6 +67,29 @@ namespace Prescription.Tests
         }
 
         [Fact]
+        public void OnlyAndMultiVariantsSendTheirRequests()
+        {
+            string sWork = Helpers.Work("variants");
+            string sBak = Path.Combine(sWork, "bak", "req");
+            Func<string, int> count = p => Directory.Exists(sBak) ? Directory.GetFiles(sBak, p).Length : 0;
+            using (Helpers.StartTerminal(sWork, s => { s.ChkBackup = true; s.BackupDir = Path.Combine(sWork, "bak"); }))
+            {
+                string sOut;
+                Assert.Equal(0, Helpers.Run(out sOut, "/checkonly", "ONLY", Helpers.Data("a.csv")));
+                Assert.Equal(0, Helpers.Run(out sOut, "/pre_check", "PRE", "06123456", "記号A", "1234", "01"));
+                Assert.Equal(0, Helpers.Run(out sOut, "/check_multi", "MUL", Helpers.Data("a.csv"), Helpers.Data("b.csv")));
+                Assert.Equal(0, Helpers.Run(out sOut, "/checkonly_multi", "MON", Helpers.Data("a.csv"), Helpers.Data("b.csv")));
+            }
+            // 事前処理は固定キーCSTRで、/checkonlyと*_onlyでは送らず、複数では1枚目だけ
+            Assert.Equal(2, count("EPSsiDMP01req_CSTR*"));
+            Assert.Equal(1, count("EPSsiDMP02req_ONLY*"));
+            Assert.Equal(0, count("EPSsiDMP02req_PRE*"));
+            Assert.Equal(1, count("EPSsiDMP02req_MUL01*"));
+            Assert.Equal(1, count("EPSsiDMP02req_MUL02*"));
+            Assert.Equal(2, count("EPSsiDMP02req_MON0*"));
+        }
+
+        [Fact]
         public void CommandsRefuseMissingCsv()
         {
             Helpers.NewSetting();
