@@ -5,7 +5,8 @@ e-prescription service. It is not the service: it watches the request folder, an
 (registered prescriptions) in a state folder of its own, so that later requests are answered
 from it. A request it cannot read gets an error answer.
 
-    python3 stubs/terminal.py --req REQDIR --res RESDIR [--state DIR]
+    python3 stubs/terminal.py --req REQDIR --res RESDIR [--state DIR] [--consent FILE]
+    python3 stubs/terminal.py --req REQDIR --res RESDIR --state DIR --dispense PRESCRIPTION_ID [--pharmacy NAME]
 """
 import argparse, base64, json, os, random, re, sys, time
 import xml.etree.ElementTree as ET
@@ -38,6 +39,27 @@ def csv_records(csv):
 def field(recs, rec, i):
     rows = recs.get(rec) or [[]]
     return rows[0][i] if len(rows[0]) > i else ""
+
+
+def make_pdf(lines):
+    """A one-page A4 PDF (bytes) showing the lines; Japanese through the standard CID font
+    HeiseiKakuGo-W5 (UniJIS-UCS2-H), which a viewer substitutes, so nothing is embedded."""
+    ops = ["BT /F1 11 Tf 50 800 Td 16 TL"] + ["<%s> Tj T*" % ln.encode("utf-16-be").hex() for ln in lines] + ["ET"]
+    stream = "\n".join(ops).encode()
+    objs = [b"<< /Type /Catalog /Pages 2 0 R >>",
+            b"<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+            b"<< /Type /Page /Parent 2 0 R /MediaBox [0 0 595 842] /Resources << /Font << /F1 5 0 R >> >> /Contents 4 0 R >>",
+            b"<< /Length %d >>\nstream\n" % len(stream) + stream + b"\nendstream",
+            b"<< /Type /Font /Subtype /Type0 /BaseFont /HeiseiKakuGo-W5 /Encoding /UniJIS-UCS2-H /DescendantFonts [6 0 R] >>",
+            b"<< /Type /Font /Subtype /CIDFontType0 /BaseFont /HeiseiKakuGo-W5 /CIDSystemInfo << /Registry (Adobe) /Ordering (Japan1) /Supplement 2 >> /FontDescriptor 7 0 R /DW 1000 /W [1 95 500 231 632 500] >>",
+            b"<< /Type /FontDescriptor /FontName /HeiseiKakuGo-W5 /Flags 4 /FontBBox [-92 -250 1010 922] /ItalicAngle 0 /Ascent 880 /Descent -120 /CapHeight 737 /StemV 93 >>"]
+    out, offs = b"%PDF-1.4\n", []
+    for i, o in enumerate(objs, 1):
+        offs.append(len(out))
+        out += b"%d 0 obj\n" % i + o + b"\nendobj\n"
+    xref = len(out)
+    out += b"xref\n0 %d\n0000000000 65535 f \n" % (len(objs) + 1) + b"".join(b"%010d 00000 n \n" % x for x in offs)
+    return out + b"trailer\n<< /Size %d /Root 1 0 R >>\nstartxref\n%d\n%%%%EOF\n" % (len(objs) + 1, xref)
 
 
 class Terminal:
@@ -112,7 +134,86 @@ class Terminal:
         return [("PrescriptionId", p["id"]), ("AccessCode", p["access"]), ("PatientId", p["patient"]),
                 ("Name", p["name"]), ("PrescriptionDate", p["date"])]
 
-    KINDS = {"EPSsiCOM01": com01, "EPSsiDMP01": dmp01, "EPSsiDMP02": dmp02, "EPSsiPIR01": pir01}
+    # --- dispensing results, prescription ID search, history/health-check PDFs, consent ---
+    consent = []    # consent records (--consent): insured, name, medication/checkup "1", checkups
+
+    def drr01(self, hosp, body):
+        """Dispensing results of this institution's prescriptions: of one (PrescriptionId, with the
+        dispensed contents) or of those issued in the period (StartDate..EndDate). Refill
+        dispensings (after the first) only with RefillFlag 1; no dispensing yet: an empty type."""
+        if os.path.exists(self.path):   # dispensings recorded by --dispense meanwhile
+            self.rx = json.load(open(self.path, encoding="utf-8"))
+        pid = text(body, "PrescriptionId")
+        if pid:
+            found = [p for p in self.rx if p["id"] == pid and p["hosp"] == hosp]
+            if not found:
+                raise ServiceError("EPSE1001", "該当する処方箋がありません")
+        else:
+            found = [p for p in self.rx if p["hosp"] == hosp and text(body, "StartDate") <= p["date"] <= text(body, "EndDate")]
+        refill = text(body, "RefillFlag") == "1"
+        lst = ET.Element("DispensingResultList")
+        for p in found:
+            for d in [d for d in p.get("dispensing", []) if refill or d["refill"] == 0] or [{}]:
+                e = ET.SubElement(lst, "DispensingResult")
+                for n, v in (("PrescriptionId", p["id"]), ("PrescriptionDate", p["date"]), ("PatientId", p["patient"]),
+                             ("Name", p["name"]), ("DispensingResultType", d.get("type", "")),
+                             ("DispensingDate", d.get("date", "")), ("PharmacyName", d.get("pharmacy", "")),
+                             ("ConveyedMatter", d.get("conveyed", "")), ("RefillCount", str(d.get("refill", "")))):
+                    ET.SubElement(e, n).text = v
+                if pid and d:
+                    ET.SubElement(e, "DispensingInformation").text = d["payload"]
+        return [lst]
+
+    def pir07(self, hosp, body):
+        """Prescription ID search: the prescriptions held for the insured person, issued in the period."""
+        lst = ET.Element("PrescriptionList")
+        for p in self.rx:
+            if p["insured"] == self.insured(body) and text(body, "StartDate") <= p["date"] <= text(body, "EndDate"):
+                e = ET.SubElement(lst, "Prescription")
+                for n, v in (("PrescriptionId", p["id"]), ("MedicalInstitutionName", p["hospname"]),
+                             ("PrescriptionDate", p["date"]), ("PrescriptionStatus", STATUS.get(p["status"], p["status"])),
+                             ("PatientId", p["patient"]), ("Name", p["name"])):
+                    ET.SubElement(e, n).text = v
+        return self.insured_out(body) + [lst]
+
+    def person(self, body, flag):
+        """The consent record of the insured person; no record or no such consent: an error."""
+        c = next((c for c in self.consent if c["insured"] == self.insured(body)), None)
+        if not c or c.get(flag) != "1":
+            raise ServiceError(NO_CONSENT, "閲覧同意がありません")
+        return c
+
+    def pdf01(self, hosp, body):
+        """Medication history PDF: the drugs of the person's registered prescriptions in the period."""
+        c = self.person(body, "medication")
+        rows = ["%s %s %s %s" % (p["date"], p["hospname"], d["code"], d["name"]) for p in self.rx
+                if p["status"] == "registered" and p["insured"] == self.insured(body)
+                and text(body, "StartDate") <= p["date"] <= text(body, "EndDate") for d in p["drugs"]]
+        if not rows:
+            raise ServiceError(NO_DATA, "薬剤情報がありません")
+        head = ["薬剤情報 " + c["name"], " ".join(self.insured(body)),
+                "期間 %s-%s 種別 %s 区分 %s" % (text(body, "StartDate"), text(body, "EndDate"), text(body, "ViewType"), text(body, "Classification")), ""]
+        return self.insured_out(body) + [("PdfData", base64.b64encode(make_pdf(head + rows)).decode())]
+
+    def pdf02(self, hosp, body):
+        """Health check PDF: the person's recorded health checks."""
+        c = self.person(body, "checkup")
+        if not c.get("checkups"):
+            raise ServiceError(NO_DATA, "特定健診情報がありません")
+        rows = ["%s 身長 %s 体重 %s 血圧 %s HbA1c %s" % (k["date"], k["height"], k["weight"], k["bp"], k["hba1c"]) for k in c["checkups"]]
+        head = ["特定健診情報 " + c["name"], " ".join(self.insured(body)), "区分 " + text(body, "Classification"), ""]
+        return self.insured_out(body) + [("PdfData", base64.b64encode(make_pdf(head + rows)).decode())]
+
+    def cns01(self, hosp, body):
+        """Consent as recorded for the person (not recorded: no consent)."""
+        c = next((c for c in self.consent if c["insured"] == self.insured(body)), {})
+        return self.insured_out(body) + [("Birthdate", text(body, "Birthdate")),
+                                         ("InsuredCardClassification", text(body, "InsuredCardClassification")),
+                                         ("PharmacistsInfoConsFlg", c.get("medication", "0")),
+                                         ("SpecificHealthCheckupsInfoConsFlg", c.get("checkup", "0"))]
+
+    KINDS = {"EPSsiCOM01": com01, "EPSsiDMP01": dmp01, "EPSsiDMP02": dmp02, "EPSsiPIR01": pir01,
+             "EPSsiPIR07": pir07, "EPSsiDRR01": drr01, "OQSsiPDF01": pdf01, "OQSsiPDF02": pdf02, "OQSsiCNS01": cns01}
 
     # --- files -------------------------------------------------------------
     def answer(self, req_path, res_dir):
@@ -157,13 +258,37 @@ class ServiceError(Exception):
         self.code = code
 
 
+# result codes of the history/health-check PDFs (OnShikaku maps them to the ErrCode values)
+NO_DATA, NO_CONSENT = "OQSW0001", "OQSW0002"
+STATUS = {"registered": "登録済", "cancelled": "取消済", "changed": "変更済"}
+
+
+def dispense(state, pid, pharmacy):
+    """Stands in for a pharmacy: records a dispensing of the prescription as prescribed (the first,
+    then refills) in the state folder; the running stand-in answers it with EPSsiDRR01."""
+    t = Terminal(state)
+    p = t.find(pid)
+    if p is None:
+        sys.exit("no such prescription: " + pid)
+    n = len(p.setdefault("dispensing", []))
+    p["dispensing"].append({"type": "1", "date": datetime.now().strftime("%Y%m%d"), "pharmacy": pharmacy,
+                            "conveyed": "1", "refill": n, "payload": p["payload"]})
+    t.save()
+
+
 def main():
     ap = argparse.ArgumentParser()
     ap.add_argument("--req", required=True)
     ap.add_argument("--res", required=True)
     ap.add_argument("--state", default=os.path.join(os.path.dirname(os.path.abspath(__file__)), "state"))
+    ap.add_argument("--consent", default=os.path.join(os.path.dirname(os.path.abspath(__file__)), "consent.json"))
+    ap.add_argument("--dispense", metavar="PRESCRIPTION_ID")
+    ap.add_argument("--pharmacy", default="スタンドイン薬局")
     a = ap.parse_args()
+    if a.dispense:
+        return dispense(a.state, a.dispense, a.pharmacy)
     t = Terminal(a.state)
+    t.consent = json.load(open(a.consent, encoding="utf-8"))["persons"]
     for d in (a.req, a.res):
         os.makedirs(d, exist_ok=True)
     print("terminal stand-in: %s -> %s" % (a.req, a.res), flush=True)

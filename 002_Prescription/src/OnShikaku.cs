@@ -312,11 +312,142 @@ namespace Prescription
         #endregion
 
         #region 調剤結果・処方箋ID検索・薬歴・健診・同意 (issue 5)
-        public bool CreateChozaiRequest(string sFrom, string sShohouID, string sTo, string sKey, bool bDecode, bool bRefill) { throw new NotImplementedException("issue 5"); }
-        public bool CreateShohouIDRequest2(string sHBango, string sKigo, string sBango, string sEda, string sFrom, string sTo, string sKey) { throw new NotImplementedException("issue 5"); }
-        public string CreateYakurekiRequest(Shikaku s, int iType, string sKey, string sKbn) { throw new NotImplementedException("issue 5"); }
-        public string CreateKensinRequest(Shikaku s, string sKey, string sKbn) { throw new NotImplementedException("issue 5"); }
-        public string CreateDouiRequest(Shikaku s, string sKey) { throw new NotImplementedException("issue 5"); }
+        // 処理結果コード：該当データなし・閲覧同意なし(薬剤情報・特定健診情報PDF)
+        private const string RES_NOTHING = "OQSW0001";
+        private const string RES_NOCONSENT = "OQSW0002";
+
+        /// <summary>最後の調剤結果取得・処方箋ID検索の応答(MessageBody、画面が一覧に表示する)</summary>
+        public XElement ResBody { get; private set; }
+
+        /// <summary>
+        /// 調剤結果取得(処方箋ID指定時はその処方箋、ID無しは期間From～Toに発行した処方箋の調剤結果)
+        /// 応答ファイルはChkResSave時にResDirに残り(呼出元が読む)、ResBodyにも保持
+        /// </summary>
+        /// <param name="bDecode">残した応答ファイルの調剤情報(Base64)を復号する</param>
+        /// <param name="bRefill">リフィルの調剤結果も取得する</param>
+        public bool CreateChozaiRequest(string sFrom, string sShohouID, string sTo, string sKey, bool bDecode, bool bRefill)
+        {
+            XElement res;
+            XElement body = new XElement("MessageBody");
+            if (StrUty.NotEmpty(sShohouID))
+            {
+                body.Add(new XElement("PrescriptionId", sShohouID));
+            }
+            else
+            {
+                body.Add(new XElement("StartDate", StrUty.GetSeireki(sFrom, "yyyyMMdd")),
+                    new XElement("EndDate", StrUty.GetSeireki(sTo, "yyyyMMdd")));
+            }
+            body.Add(new XElement("RefillFlag", bRefill ? "1" : "0"));
+            bool bRtn = SendRequest(CHOZAI, sKey, body, true, out res);
+            ResBody = res;
+
+            string sResPath = Path.Combine(sd.appSettings.ResDir, CHOZAI + "res_" + sReqID + ".xml");
+            if (bRtn && bDecode && File.Exists(sResPath))
+            {
+                //調剤情報を復号して書き直す
+                Encoding enc = StrUty.GetEnc(sd.appSettings.SJIS);
+                XDocument doc = XDocument.Load(sResPath);
+                foreach (XElement info in doc.Descendants("DispensingInformation"))
+                {
+                    info.Value = StrUty.FromBase64String(info.Value);
+                }
+                using (XmlTextWriter wr = new XmlTextWriter(sResPath, enc))
+                {
+                    doc.Save(wr);
+                }
+            }
+            return bRtn;
+        }
+
+        /// <summary>
+        /// 処方箋ID検索(被保険者の期間From～Toの処方箋、応答はResDir(ChkResSave時)とResBody)
+        /// </summary>
+        public bool CreateShohouIDRequest2(string sHBango, string sKigo, string sBango, string sEda, string sFrom, string sTo, string sKey)
+        {
+            XElement res;
+            XElement body = new XElement("MessageBody", InsuredElements(sHBango, sKigo, sBango, sEda),
+                new XElement("StartDate", StrUty.GetSeireki(sFrom, "yyyyMMdd")),
+                new XElement("EndDate", StrUty.GetSeireki(sTo, "yyyyMMdd")));
+            bool bRtn = SendRequest(ID_SEARCH, sKey, body, true, out res);
+            ResBody = res;
+            return bRtn;
+        }
+
+        /// <summary>
+        /// 薬剤情報PDF取得(期間は当日までのMonthヵ月)
+        /// </summary>
+        /// <returns>YakurekiPDFDirに保存したPDFのパス(取得できない時は"")</returns>
+        public string CreateYakurekiRequest(Shikaku s, int iType, string sKey, string sKbn)
+        {
+            XElement body = new XElement("MessageBody", InsuredElements(s.H_bango, s.Kigo, s.Bango, s.EdaBan),
+                new XElement("StartDate", DateTime.Today.AddMonths(-(int)sd.appSettings.Month).ToString("yyyyMMdd")),
+                new XElement("EndDate", DateTime.Today.ToString("yyyyMMdd")),
+                new XElement("ViewType", iType.ToString()),
+                new XElement("Classification", sKbn));
+            return SavePDF(YAKUREKI, s, sKey, body, ErrCode.YKJ_PDF_NOTHING, ErrCode.YKJ_PDF_NOCONSENT);
+        }
+
+        /// <summary>
+        /// 特定健診情報PDF取得
+        /// </summary>
+        /// <returns>YakurekiPDFDirに保存したPDFのパス(取得できない時は"")</returns>
+        public string CreateKensinRequest(Shikaku s, string sKey, string sKbn)
+        {
+            XElement body = new XElement("MessageBody", InsuredElements(s.H_bango, s.Kigo, s.Bango, s.EdaBan),
+                new XElement("Classification", sKbn));
+            return SavePDF(KENSIN, s, sKey, body, ErrCode.TKK_PDF_NOTHING, ErrCode.TKK_PDF_NOCONSENT);
+        }
+
+        /// <summary>
+        /// 同意情報取得
+        /// </summary>
+        /// <returns>応答をYakurekiPDFDirに保存したファイルのパス(取得できない時は"")</returns>
+        public string CreateDouiRequest(Shikaku s, string sKey)
+        {
+            XElement res;
+            XElement body = new XElement("MessageBody", InsuredElements(s.H_bango, s.Kigo, s.Bango, s.EdaBan),
+                new XElement("Birthdate", s.Birth),
+                new XElement("InsuredCardClassification", s.Kbn));
+            if (!SendRequest(DOUI, sKey, body, true, out res))
+            {
+                return "";
+            }
+            string sFile = Path.Combine(sd.appSettings.YakurekiPDFDir, DOUI + "_" + s.Name + ".xml");
+            Encoding enc = StrUty.GetEnc(sd.appSettings.SJIS);
+            using (XmlTextWriter wr = new XmlTextWriter(sFile, enc))
+            {
+                new XDocument(new XDeclaration("1.0", enc.WebName, null), new XElement("XmlMsg", res)).Save(wr);
+            }
+            TraceLog.Write("同意情報保存[" + sFile + "]");
+            return sFile;
+        }
+
+        /// <summary>
+        /// PDF取得要求を送り、応答のPDFをYakurekiPDFDirに保存
+        /// 該当データなし・閲覧同意なしの応答はiNothing・iNoConsentのエラーにする
+        /// </summary>
+        private string SavePDF(string sKind, Shikaku s, string sKey, XElement body, int iNothing, int iNoConsent)
+        {
+            XElement res;
+            if (!SendRequest(sKind, sKey, body, true, out res))
+            {
+                string sCode = res == null ? "" : StrUty.GetValue(res.Element("ProcessingResultCode"));
+                if (sCode == RES_NOTHING)
+                {
+                    ErrCode.SetErr(iNothing);
+                }
+                else if (sCode == RES_NOCONSENT)
+                {
+                    ErrCode.SetErr(iNoConsent);
+                }
+                return "";
+            }
+            string sFile = Path.Combine(sd.appSettings.YakurekiPDFDir, sKind + "_" + s.Name + ".pdf");
+            File.WriteAllBytes(sFile, Convert.FromBase64String(StrUty.GetValue(res.Element("PdfData"))));
+            TraceLog.Write("PDF保存[" + sFile + "]");
+            return sFile;
+        }
         #endregion
 
         #region 署名付き登録・変更・認証 (issue 6)
