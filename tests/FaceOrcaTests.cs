@@ -183,6 +183,21 @@ namespace Prescription.Tests
         }
 
         [Fact]
+        public void OrcaPrescriptionXmlGivesTheSameCheckDataAsItsCsv()
+        {
+            Helpers.NewSetting();
+            string sFile = Path.Combine(Helpers.Work("orcaxml2"), "rx.xml");
+            File.WriteAllText(sFile, Res("prescriptionres", "0000", "<Csv_Data>" + Convert.ToBase64String(File.ReadAllBytes(Helpers.Data("a_sjis.csv"))) + "</Csv_Data>"));
+            using (OnShikaku o = new OnShikaku())
+            {
+                ChofukuCheck x = o.ExtractShohouCSVData(sFile);
+                ChofukuCheck c = o.GetShohouCSVData(Helpers.Data("a.csv"));
+                Assert.Equal(c.CSV, x.CSV);
+                Assert.Equal("処方　花子", x.Name);
+            }
+        }
+
+        [Fact]
         public void OrcaPrescriptionXmlWithErrorResultGivesNoCheck()
         {
             Helpers.NewSetting();

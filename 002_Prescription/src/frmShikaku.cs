@@ -222,6 +222,7 @@ namespace Prescription
         /// </summary>
         private void GetPDF(bool bYakureki)
         {
+            lbMsg.Text = "PDFを取得できませんでした";
             try
             {
                 using (OnShikaku os = new OnShikaku())
@@ -238,15 +239,10 @@ namespace Prescription
                         lbMsg.Text = sFile;
                         System.Diagnostics.Process.Start(sFile);
                     }
-                    else
-                    {
-                        lbMsg.Text = "PDFを取得できませんでした";
-                    }
                 }
             }
             catch (Exception ex)
             {
-                lbMsg.Text = "PDFを取得できませんでした";
                 ErrorLog.Write("PDFの取得に失敗しました", ex, false);
             }
         }
