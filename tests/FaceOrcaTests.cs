@@ -179,6 +179,7 @@ namespace Prescription.Tests
                 Assert.Contains("<InsuranceProvider_Class type=\"string\">060</InsuranceProvider_Class>", sReg);
                 Assert.Contains("<InsuranceProvider_WholeName type=\"string\">国保</InsuranceProvider_WholeName>", sReg);
                 Assert.Contains("<HealthInsuredPerson_Number type=\"string\">1234567</HealthInsuredPerson_Number>", sReg);
+                Assert.Contains("<PublicInsurer_Number type=\"string\">81136015</PublicInsurer_Number>", sReg);
             }
         }
 

@@ -710,6 +710,15 @@ namespace Prescription
                     SetHokenData(ref xNode, "HealthInsuredPerson_Number", sk.Bango);
                     SetHokenData(ref xNode, "HealthInsuredPerson_Branch_Number", sk.EdaBan);
                     SetHokenData(ref xNode, "RelationToInsuredPerson", sk.HonKzkKbn);
+                    for (int i = 0; i < sk.KouhiList.Count; i++)
+                    {
+                        SetKouhiData(ref xNode, i, "PublicInsurance_Class", sk.KouhiList[i].Class);
+                        SetKouhiData(ref xNode, i, "PublicInsurance_Name", sk.KouhiList[i].Name);
+                        SetKouhiData(ref xNode, i, "PublicInsurer_Number", sk.KouhiList[i].FutanNo);
+                        SetKouhiData(ref xNode, i, "PublicInsuredPerson_Number", sk.KouhiList[i].JyukyushaNo);
+                        SetKouhiData(ref xNode, i, "Certificate_IssuedDate", sk.KouhiList[i].StartDate);
+                        SetKouhiData(ref xNode, i, "Certificate_ExpiredDate", sk.KouhiList[i].EndDate);
+                    }
                 }
             }
             catch (Exception ex)
