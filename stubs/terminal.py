@@ -112,7 +112,87 @@ class Terminal:
         return [("PrescriptionId", p["id"]), ("AccessCode", p["access"]), ("PatientId", p["patient"]),
                 ("Name", p["name"]), ("PrescriptionDate", p["date"])]
 
-    KINDS = {"EPSsiCOM01": com01, "EPSsiDMP01": dmp01, "EPSsiDMP02": dmp02, "EPSsiPIR01": pir01}
+    def kept(self, pid, status, what):
+        """The kept prescription with this ID, which must be in the given state for `what`."""
+        p = self.find(pid)
+        if p is None:
+            raise ServiceError("EPSE1001", "処方箋IDが登録されていません[%s]" % pid)
+        if p["status"] != status:
+            raise ServiceError("EPSE1002", "%sできない処方箋です(%s)[%s]" % (what, p["status"], pid))
+        return p
+
+    def pir02(self, hosp, body):
+        """Cancel: a registered prescription becomes cancelled."""
+        p = self.kept(text(body, "PrescriptionId"), "registered", "取消")
+        p["status"] = "cancelled"
+        self.save()
+        return [("PrescriptionId", p["id"])]
+
+    def pir03(self, hosp, body):
+        """Change: a new prescription (new ID and access code) replaces the registered one."""
+        old = self.kept(text(body, "PrescriptionId"), "registered", "変更")
+        items = self.pir01(hosp, body)
+        old["status"], self.rx[-1]["replaces"] = "changed", old["id"]
+        self.save()
+        return items
+
+    def pir04(self, hosp, body):
+        """Undo a cancel: the cancelled prescription is registered again."""
+        p = self.kept(text(body, "PrescriptionId"), "cancelled", "取消の取消")
+        p["status"] = "registered"
+        self.save()
+        return [("PrescriptionId", p["id"])]
+
+    def pir05(self, hosp, body):
+        """Undo a change: the prescription the change issued goes, the one it replaced comes back."""
+        new = self.kept(text(body, "PrescriptionId"), "registered", "変更の取消")
+        old_id = text(body, "OriginalPrescriptionId")
+        if new.get("replaces") != old_id:
+            raise ServiceError("EPSE1003", "変更元の処方箋IDが違います[%s]" % old_id)
+        new["status"] = "withdrawn"
+        self.find(old_id)["status"] = "registered"
+        self.save()
+        return [("PrescriptionId", old_id)]
+
+    def pir06(self, hosp, body):
+        """Copy: a one-page PDF of the kept prescription, as Base64."""
+        p = self.kept(text(body, "PrescriptionId"), "registered", "控え取得")
+        kept = ET.Element("MessageBody")
+        ET.SubElement(kept, "PrescriptionInformation").text = p["payload"]
+        recs = csv_records(self.payload_csv(kept))
+        lines = ["処方箋控え", "処方箋ID: " + p["id"], "引換番号: " + p["access"],
+                 "医療機関: " + p["hospname"], "患者: %s %s" % (p["patient"], p["name"]),
+                 "交付年月日: " + p["date"], ""]
+        for r in recs.get("201", []):
+            if len(r) > 9:
+                lines.append("RP%s  %s  %s%s" % (r[1], r[6], r[7], r[9]))
+        return self.registered(p) + [("PrescriptionPdf", base64.b64encode(self.copy_pdf(lines)).decode())]
+
+    @staticmethod
+    def copy_pdf(lines):
+        """A one-page A4 PDF of the text lines, in the standard Japanese CID font (not embedded)."""
+        stream = "BT /F1 12 Tf 16 TL 50 790 Td\n" + "".join(
+            "<%s> Tj T*\n" % l.encode("utf-16-be").hex().upper() for l in lines) + "ET"
+        objs = ["<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 595 842] /Resources << /Font << /F1 4 0 R >> >> /Contents 5 0 R >>",
+                "<< /Type /Font /Subtype /Type0 /BaseFont /HeiseiKakuGo-W5 /Encoding /UniJIS-UCS2-H /DescendantFonts [6 0 R] >>",
+                "<< /Length %d >>\nstream\n%s\nendstream" % (len(stream), stream),
+                "<< /Type /Font /Subtype /CIDFontType0 /BaseFont /HeiseiKakuGo-W5 /CIDSystemInfo << /Registry (Adobe) /Ordering (Japan1) /Supplement 2 >> /FontDescriptor 7 0 R >>",
+                "<< /Type /FontDescriptor /FontName /HeiseiKakuGo-W5 /Flags 4 /FontBBox [-92 -250 1010 922] /ItalicAngle 0 /Ascent 880 /Descent -120 /CapHeight 700 /StemV 80 >>"]
+        out, offsets = b"%PDF-1.4\n", []
+        for i, o in enumerate(objs, 1):
+            offsets.append(len(out))
+            out += ("%d 0 obj\n%s\nendobj\n" % (i, o)).encode("ascii")
+        xref = len(out)
+        out += ("xref\n0 %d\n0000000000 65535 f \n" % (len(objs) + 1)).encode("ascii")
+        out += "".join("%010d 00000 n \n" % o for o in offsets).encode("ascii")
+        out += ("trailer\n<< /Size %d /Root 1 0 R >>\nstartxref\n%d\n%%%%EOF\n" % (len(objs) + 1, xref)).encode("ascii")
+        return out
+
+    KINDS = {"EPSsiCOM01": com01, "EPSsiDMP01": dmp01, "EPSsiDMP02": dmp02, "EPSsiPIR01": pir01,
+             "EPSsiPIR02": pir02, "EPSsiPIR03": pir03, "EPSsiPIR04": pir04, "EPSsiPIR05": pir05,
+             "EPSsiPIR06": pir06}
 
     # --- files -------------------------------------------------------------
     def answer(self, req_path, res_dir):

@@ -300,15 +300,245 @@ namespace Prescription
         #endregion
 
         #region 処方箋登録・変更・取消・控え (issue 4)
-        public bool CreateNoShomeiRequest(ChofukuCheck cfc, string sMes, string sKey, bool bWatch) { throw new NotImplementedException("issue 4"); }
-        public int CreateHenkouNoShomeiRequest(ChofukuCheck cfc, string sShohouID, string sMes, string sKey, bool bWatch) { throw new NotImplementedException("issue 4"); }
-        public bool CreateNoShomeiMultiRequest(ChofukuCheck cfc, string sMes, ref string sPreID, string sKey, bool bWatch) { throw new NotImplementedException("issue 4"); }
-        public bool CreateHenkouNoShomeiMultiRequest(ChofukuCheck cfc, string sShohouID, string sMes, ref string sPreID, string sKey, bool bWatch) { throw new NotImplementedException("issue 4"); }
-        public bool CreateSakujoRequest(string sShohouID, string sKey) { throw new NotImplementedException("issue 4"); }
-        public bool CreateSakujoUndoRequest(string sShohouID, string sKey) { throw new NotImplementedException("issue 4"); }
-        public bool CreateHenkouUndoRequest(string sNewID, string sOldID, string sKey) { throw new NotImplementedException("issue 4"); }
-        public bool CreateHikaeRequest(string sShohouID, string sKey, bool bWatch, bool bView) { throw new NotImplementedException("issue 4"); }
-        public ShohouResult ReadResultFile(string sFileName) { throw new NotImplementedException("issue 4"); }
+        private const string STATUS_REGIST = "登録済";
+        private const string STATUS_CHANGE = "変更済";
+        private const string STATUS_CANCEL = "取消済";
+        private const string STATUS_ERROR = "エラー";
+
+        /// <summary>
+        /// 処方箋登録(署名なし)
+        /// </summary>
+        /// <param name="bWatch">応答を待ち、発行された処方箋IDをProgram.workPrescriptionIdに返す</param>
+        public bool CreateNoShomeiRequest(ChofukuCheck cfc, string sMes, string sKey, bool bWatch)
+        {
+            string sPreID = "";
+            return SendShohouRequest(REGIST, cfc, "", sMes, sKey, bWatch, ref sPreID);
+        }
+
+        /// <summary>
+        /// 処方箋変更(署名なし)
+        /// </summary>
+        /// <returns>終了コード(正常時0、エラー時はErrCodeの最初のエラー)</returns>
+        public int CreateHenkouNoShomeiRequest(ChofukuCheck cfc, string sShohouID, string sMes, string sKey, bool bWatch)
+        {
+            string sPreID = "";
+            if (!SendShohouRequest(CHANGE, cfc, sShohouID, sMes, sKey, bWatch, ref sPreID))
+            {
+                return ErrCode.SetErr(ErrCode.CHANGE_ERR);
+            }
+            return ErrCode.NO_ERR;
+        }
+
+        /// <summary>
+        /// 複数処方登録(署名なし)：取消に処方箋IDが要るため、常に応答を待つ
+        /// </summary>
+        public bool CreateNoShomeiMultiRequest(ChofukuCheck cfc, string sMes, ref string sPreID, string sKey, bool bWatch)
+        {
+            return SendShohouRequest(REGIST, cfc, "", sMes, sKey, true, ref sPreID);
+        }
+
+        /// <summary>
+        /// 複数処方変更(署名なし)：変更の取消に処方箋IDが要るため、常に応答を待つ
+        /// </summary>
+        public bool CreateHenkouNoShomeiMultiRequest(ChofukuCheck cfc, string sShohouID, string sMes, ref string sPreID, string sKey, bool bWatch)
+        {
+            return SendShohouRequest(CHANGE, cfc, sShohouID, sMes, sKey, true, ref sPreID);
+        }
+
+        /// <summary>
+        /// 処方箋登録・変更要求(署名なし・署名ありで共通)
+        /// </summary>
+        /// <param name="sKind">REGIST(登録) または CHANGE(変更)</param>
+        /// <param name="cfc">処方データ(被保険者証の記号・番号等、処方箋CSV)</param>
+        /// <param name="sShohouID">変更元の処方箋ID(登録時は"")</param>
+        /// <param name="sMes">変更時メッセージ</param>
+        /// <param name="sKey">オーダーID</param>
+        /// <param name="bWait">応答を待ち、発行された処方箋IDをsPreIDとProgram.workPrescriptionIdに返す</param>
+        /// <param name="sPreID">発行された処方箋ID</param>
+        /// <param name="sPayload">処方箋情報(省略時は処方箋CSVのBase64。署名ありは署名済XMLのBase64)</param>
+        /// <returns>正常ならtrue。falseの時はErrCodeにタイムアウト、または登録エラー(-2000)／変更エラー(-6000)を設定済み</returns>
+        private bool SendShohouRequest(string sKind, ChofukuCheck cfc, string sShohouID, string sMes, string sKey, bool bWait, ref string sPreID, string sPayload = null)
+        {
+            XElement body = new XElement("MessageBody", InsuredElements(cfc.HknNo, cfc.Kigo, cfc.Bango, cfc.Edaban),
+                new XElement("PrescriptionInformation", sPayload ?? StrUty.ToBase64String(cfc.CSV)));
+            if (StrUty.NotEmpty(sShohouID))
+            {
+                body.AddFirst(new XElement("PrescriptionId", sShohouID));
+            }
+            if (StrUty.NotEmpty(sMes))
+            {
+                body.Add(new XElement("ChangeMessage", sMes));
+            }
+            XElement res;
+            if (!SendRequest(sKind, sKey, body, bWait, out res))
+            {
+                ErrCode.SetErr(sKind == CHANGE ? ErrCode.CHANGE_ERR : ErrCode.ADD_SYOHOU_ERR, ResultMessage(res));
+                return false;
+            }
+            if (bWait)
+            {
+                sPreID = StrUty.GetValue(res.Element("PrescriptionId"));
+                Program.workPrescriptionId = sPreID;
+                TraceLog.Write("処方箋ID取得[" + sPreID + "]");
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// 処方箋取消(応答を待つ。タイムアウト時のエラーコードは呼出元が設定)
+        /// </summary>
+        public bool CreateSakujoRequest(string sShohouID, string sKey)
+        {
+            XElement res;
+            if (!SendRequest(CANCEL, sKey, new XElement("MessageBody", new XElement("PrescriptionId", sShohouID)), true, out res, false))
+            {
+                return false;
+            }
+            SetShohouStatus(sShohouID, STATUS_CANCEL);
+            return true;
+        }
+
+        /// <summary>
+        /// 処方箋取消の取消(応答を待つ。呼出元は結果を見ないため、エラー時はここでエラーコードを設定)
+        /// </summary>
+        public bool CreateSakujoUndoRequest(string sShohouID, string sKey)
+        {
+            XElement res;
+            if (!SendRequest(CANCEL_UNDO, sKey, new XElement("MessageBody", new XElement("PrescriptionId", sShohouID)), true, out res))
+            {
+                ErrCode.SetErr(ErrCode.CANCEL_UNDO_ERR, ResultMessage(res));
+                return false;
+            }
+            SetShohouStatus(sShohouID, STATUS_REGIST);
+            return true;
+        }
+
+        /// <summary>
+        /// 処方箋変更の取消(変更で発行された処方箋IDを取り消し、変更元の処方箋IDを戻す)
+        /// </summary>
+        public bool CreateHenkouUndoRequest(string sNewID, string sOldID, string sKey)
+        {
+            XElement res;
+            XElement body = new XElement("MessageBody",
+                new XElement("PrescriptionId", sNewID),
+                new XElement("OriginalPrescriptionId", sOldID));
+            if (!SendRequest(CHANGE_UNDO, sKey, body, true, out res, false))
+            {
+                return false;
+            }
+            SetShohouStatus(sNewID, STATUS_CANCEL);
+            SetShohouStatus(sOldID, STATUS_REGIST);
+            return true;
+        }
+
+        /// <summary>
+        /// 処方箋控え取得：応答のPDFをHikaePDFDirに保存(控えは応答にあるため、bWatchによらず応答を待つ)。
+        /// AutoPrint時はPrinterへ印刷、bView時はPDFを表示。処方箋一覧の該当データは控受済にする
+        /// </summary>
+        public bool CreateHikaeRequest(string sShohouID, string sKey, bool bWatch, bool bView)
+        {
+            if (StrUty.IsEmpty(sd.appSettings.HikaePDFDir))
+            {
+                ErrorLog.Write("[処方箋控え取得]：控えPDFの保存フォルダが設定されていません", null, false);
+                return false;
+            }
+            XElement res;
+            if (!SendRequest(HIKAE, sKey, new XElement("MessageBody", new XElement("PrescriptionId", sShohouID)), true, out res, false))
+            {
+                return false;
+            }
+            byte[] pdf = Convert.FromBase64String(StrUty.GetValue(res.Element("PrescriptionPdf")));
+            if (pdf.Length == 0)
+            {
+                ErrorLog.Write("[処方箋控え取得]：応答に控えPDFがありません[" + sShohouID + "]", null, false);
+                return false;
+            }
+            Directory.CreateDirectory(sd.appSettings.HikaePDFDir);
+            string sPDF = Path.Combine(sd.appSettings.HikaePDFDir, sShohouID + ".pdf");
+            File.WriteAllBytes(sPDF, pdf);
+            TraceLog.Write("処方箋控えPDF保存[" + sPDF + "]");
+
+            ShohouResult sr = Program.SyoTable.GetDataFromPrescript(sShohouID);
+            if (sr != null)
+            {
+                sr.HikaeFlg = true;
+            }
+            if (sd.appSettings.AutoPrint)
+            {
+                try
+                {
+                    // 関連付けられたアプリケーションで指定プリンタへ印刷
+                    System.Diagnostics.ProcessStartInfo psi = new System.Diagnostics.ProcessStartInfo(sPDF);
+                    psi.Verb = "printto";
+                    psi.Arguments = "\"" + sd.appSettings.Printer + "\"";
+                    psi.UseShellExecute = true;
+                    psi.WindowStyle = System.Diagnostics.ProcessWindowStyle.Hidden;
+                    System.Diagnostics.Process.Start(psi);
+                }
+                catch (Exception ex)
+                {
+                    ErrorLog.Write("[処方箋控え印刷]：印刷エラー[" + sPDF + "]", ex, false);
+                    ErrCode.SetErr(ErrCode.PRINT_ERR, ex);
+                }
+            }
+            if (bView)
+            {
+                try
+                {
+                    System.Diagnostics.Process.Start(sPDF);
+                }
+                catch (Exception ex)
+                {
+                    ErrorLog.Write("[処方箋控え表示]：PDFを開けません[" + sPDF + "]", ex, false);
+                }
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// 処方箋登録・変更の応答ファイル(EPSsiPIR01res_／EPSsiPIR03res_)を登録結果に変換
+        /// </summary>
+        public ShohouResult ReadResultFile(string sFileName)
+        {
+            XElement res = ReadResponse(sFileName);
+            ShohouResult sr = new ShohouResult();
+            sr.PtID = StrUty.GetValue(res.Element("PatientId"));
+            sr.Name = StrUty.GetValue(res.Element("Name"));
+            sr.PrescriptionId = StrUty.GetValue(res.Element("PrescriptionId"));
+            sr.AccessCode = StrUty.GetValue(res.Element("AccessCode"));
+            DateTime dt;
+            string sTime = res.Attribute("ProcessExecutionTime").Value;
+            sr.ShohouDate = DateTime.TryParseExact(sTime, "yyyyMMddHHmmss", null, System.Globalization.DateTimeStyles.None, out dt) ? dt.ToString("yyyy/MM/dd HH:mm") : StrUty.GetDateValue(sTime);
+            if (!IsResultOK(res))
+            {
+                sr.ResultStatus = STATUS_ERROR;
+            }
+            else
+            {
+                sr.ResultStatus = Path.GetFileName(sFileName).StartsWith(CHANGE) ? STATUS_CHANGE : STATUS_REGIST;
+            }
+            return sr;
+        }
+
+        /// <summary>処方箋一覧(Program.SyoTable)の該当データの登録結果を更新</summary>
+        private static void SetShohouStatus(string sShohouID, string sStatus)
+        {
+            ShohouResult sr = Program.SyoTable.GetDataFromPrescript(sShohouID);
+            if (sr != null)
+            {
+                sr.ResultStatus = sStatus;
+            }
+        }
+
+        /// <summary>応答の処理結果コード・メッセージ(エラーメッセージ用、応答なしは"")</summary>
+        private static string ResultMessage(XElement res)
+        {
+            if (res == null)
+            {
+                return "";
+            }
+            return StrUty.GetValue(res.Element("ProcessingResultCode")) + " " + StrUty.GetValue(res.Element("ProcessingResultMessage"));
+        }
         #endregion
 
         #region 調剤結果・処方箋ID検索・薬歴・健診・同意 (issue 5)

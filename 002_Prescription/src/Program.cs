@@ -175,6 +175,8 @@ namespace Prescription
                             cmd7 = GetParamValue(cmds, 5);
                             cmd9 = GetParamValue(cmds, 6);
 
+                            workPrescriptionId = "";
+
                             if (StrUty.NotEmpty(cmd7))
                             {
                                 //処方変更(署名なし)
@@ -183,6 +185,12 @@ namespace Prescription
                             else
                             {
                                 RegistPrescript(sKey, cmd3, bFlg, cmd9);
+                            }
+
+                            //自動で控えを印刷
+                            if (setDoc.appSettings.AutoHikae && ErrCode.IsNoErr() && StrUty.NotEmpty(workPrescriptionId))
+                            {
+                                PrintReserve(sKey, workPrescriptionId, true);
                             }
                             break;
                         case "/h":
@@ -346,7 +354,22 @@ namespace Prescription
                                 exeRtn = ErrCode.SetErr(-100, "CSVファイル名を指定して下さい");
                                 break;
                             }
-                            RegistMulti(sKey, cmd3, cmd7, cmd5, cmd6, bFlg, cmd9);
+                            sPreID1 = "";
+                            sPreID2 = "";
+                            RegistMulti(sKey, cmd3, cmd7, cmd5, cmd6, bFlg, ref sPreID1, ref sPreID2, cmd9);
+
+                            //自動で控えを印刷
+                            if (setDoc.appSettings.AutoHikae && ErrCode.IsNoErr())
+                            {
+                                if (StrUty.NotEmpty(sPreID1))
+                                {
+                                    PrintReserve(sKey + "01", sPreID1, true);
+                                }
+                                if (StrUty.NotEmpty(sPreID2))
+                                {
+                                    PrintReserve(sKey + "02", sPreID2, true);
+                                }
+                            }
                             break;
                         case "/cancel_multi":
                             //複数処方箋取消
@@ -1227,11 +1250,8 @@ namespace Prescription
         /// <param name="sID2"></param>
         /// <param name="bWatch">パレット表示フラグ</param>
         /// <param name="sMes">変更時メッセージ</param>
-        private static void RegistMulti(string sKey, string sCSV1, string sID1, string sCSV2, string sID2, bool bWatch, string sMes = "")
+        private static void RegistMulti(string sKey, string sCSV1, string sID1, string sCSV2, string sID2, bool bWatch, ref string sPreID1, ref string sPreID2, string sMes = "")
         {
-            string sPreID1 = "";
-            string sPreID2 = "";
-
             string sKey1 = sKey + "01";
             string sKey2 = sKey + "02";
             try
