@@ -9,7 +9,7 @@ namespace Prescription
     public partial class frmCheck : Form
     {
         public ChofukuCheck cfc;
-        SetDoc sd = new SetDoc();
+        protected SetDoc sd = new SetDoc();
 
         /// <summary>
         /// 画面呼出時処理(サイズは呼出側で設定)
@@ -391,7 +391,7 @@ namespace Prescription
         private System.Windows.Forms.TextBox txBango;
         private System.Windows.Forms.Label label8;
         private System.Windows.Forms.TextBox txEdaban;
-        private System.Windows.Forms.ListView lstChofuku;
+        protected System.Windows.Forms.ListView lstChofuku;
         private System.Windows.Forms.ColumnHeader colNo;
         private System.Windows.Forms.ColumnHeader colShohouDate;
         private System.Windows.Forms.ColumnHeader colKikan;

@@ -5,30 +5,52 @@ namespace Prescription
 
     /// <summary>
     /// 重複投薬チェック結果画面(処方薬品と重複薬品を左右に表示)
+    /// frmCheckの重複薬品一覧を右に置き、左に処方薬品一覧を加える
     /// </summary>
-    public partial class frmCheck2 : Form
+    public partial class frmCheck2 : frmCheck
     {
-        public ChofukuCheck cfc;
-        SetDoc sd = new SetDoc();
-
         /// <summary>
         /// 処方薬品リストの各列に対応するChkListColの位置(No、薬品コード、数量、単位、薬品名)
         /// </summary>
         readonly int[] DRUG_COL = new int[] { 0, 3, 4, 5, 7 };
+
+        private SplitContainer splitContainer1 = new SplitContainer();
+        private ListView lstDrug = new ListView();
 
         /// <summary>
         /// 画面呼出時処理
         /// </summary>
         public frmCheck2()
         {
-            InitializeComponent();
+            this.Text = "重複投薬チェック結果(処方薬品・重複薬品)";
             this.Size = sd.appSettings.ChkFrmSize;
+
+            lstDrug.Dock = DockStyle.Fill;
+            lstDrug.FullRowSelect = true;
+            lstDrug.GridLines = true;
+            lstDrug.HideSelection = false;
+            lstDrug.MultiSelect = false;
+            lstDrug.View = View.Details;
+            lstDrug.Columns.Add("No");
+            lstDrug.Columns.Add("薬品コード");
+            lstDrug.Columns.Add("数量", 100, HorizontalAlignment.Right);
+            lstDrug.Columns.Add("単位");
+            lstDrug.Columns.Add("薬品名");
             //リストビューカラム幅設定(処方薬品は重複薬品の同じ項目の幅)
-            ColWidth.SetWidth(lstChofuku, sd.appSettings.ChkListCol);
             for (int i = 0; sd.appSettings.ChkListCol != null && i < DRUG_COL.Length && DRUG_COL[i] < sd.appSettings.ChkListCol.Length; i++)
             {
                 lstDrug.Columns[i].Width = sd.appSettings.ChkListCol[DRUG_COL[i]];
             }
+
+            //左：処方薬品、右：重複薬品
+            splitContainer1.Dock = DockStyle.Fill;
+            splitContainer1.Panel1.Controls.Add(new GroupBox() { Text = "処方薬品", Dock = DockStyle.Fill, Controls = { lstDrug } });
+            this.Controls.Remove(lstChofuku);
+            splitContainer1.Panel2.Controls.Add(new GroupBox() { Text = "重複薬品", Dock = DockStyle.Fill, Controls = { lstChofuku } });
+            this.Controls.Add(splitContainer1);
+            splitContainer1.BringToFront();
+
+            this.Load += new EventHandler(this.frmCheck2_Load);
         }
 
         private void frmCheck2_Load(object sender, EventArgs e)
@@ -41,14 +63,6 @@ namespace Prescription
                 {
                     return;
                 }
-                txPtID.Text = cfc.PtID;
-                txName.Text = cfc.Name;
-                txResult.Text = cfc.Result;
-                txCheckDate.Text = cfc.CheckDate;
-                txHknNo.Text = cfc.HknNo;
-                txKigo.Text = cfc.Kigo;
-                txBango.Text = cfc.Bango;
-                txEdaban.Text = cfc.Edaban;
                 //処方薬品一覧
                 int iNo = 1;
                 foreach (ChofukuDrug drug in cfc.DrugList)
@@ -61,464 +75,11 @@ namespace Prescription
                     lstDrug.Items.Add(li);
                     iNo++;
                 }
-                //重複薬品一覧
-                iNo = 1;
-                foreach (ChofukuDrug drug in cfc.ChofukuList)
-                {
-                    ListViewItem li = new ListViewItem(iNo.ToString());
-                    li.SubItems.Add(drug.ShohouDate);
-                    li.SubItems.Add(drug.Kikan);
-                    li.SubItems.Add(drug.DrugCode);
-                    li.SubItems.Add(drug.Amount);
-                    li.SubItems.Add(drug.Unit);
-                    //今回の処方に同じ薬品コードがあれば○
-                    li.SubItems.Add(cfc.DrugList.Exists(d => d.DrugCode == drug.DrugCode) ? "○" : "");
-                    li.SubItems.Add(drug.DrugName);
-                    lstChofuku.Items.Add(li);
-                    iNo++;
-                }
             }
             catch (Exception ex)
             {
                 ErrorLog.Write("重複チェック結果の表示に失敗しました", ex);
             }
         }
-
-        private void frmCheck2_FormClosing(object sender, FormClosingEventArgs e)
-        {
-            try
-            {
-                //他画面の保存内容を残すため再読込してから、この画面のサイズ・カラム幅のみ保存
-                sd.ReLoad();
-                if (this.WindowState == FormWindowState.Normal)
-                {
-                    sd.appSettings.ChkFrmSize = this.Size;
-                }
-                sd.appSettings.ChkListCol = ColWidth.GetWidth(lstChofuku);
-                sd.Save();
-            }
-            catch (Exception ex)
-            {
-                ErrorLog.Write("画面設定の保存に失敗しました", ex);
-            }
-        }
-
-        private void btClose_Click(object sender, EventArgs e)
-        {
-            this.Close();
-        }
-
-        #region Windows フォーム デザイナーで生成されたコード
-
-        private System.ComponentModel.IContainer components = null;
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing && (components != null))
-            {
-                components.Dispose();
-            }
-            base.Dispose(disposing);
-        }
-
-        private void InitializeComponent()
-        {
-            this.pnlTop = new System.Windows.Forms.Panel();
-            this.label1 = new System.Windows.Forms.Label();
-            this.txPtID = new System.Windows.Forms.TextBox();
-            this.label2 = new System.Windows.Forms.Label();
-            this.txName = new System.Windows.Forms.TextBox();
-            this.label3 = new System.Windows.Forms.Label();
-            this.txResult = new System.Windows.Forms.TextBox();
-            this.label4 = new System.Windows.Forms.Label();
-            this.txCheckDate = new System.Windows.Forms.TextBox();
-            this.label5 = new System.Windows.Forms.Label();
-            this.txHknNo = new System.Windows.Forms.TextBox();
-            this.label6 = new System.Windows.Forms.Label();
-            this.txKigo = new System.Windows.Forms.TextBox();
-            this.label7 = new System.Windows.Forms.Label();
-            this.txBango = new System.Windows.Forms.TextBox();
-            this.label8 = new System.Windows.Forms.Label();
-            this.txEdaban = new System.Windows.Forms.TextBox();
-            this.splitContainer1 = new System.Windows.Forms.SplitContainer();
-            this.grpDrug = new System.Windows.Forms.GroupBox();
-            this.lstDrug = new System.Windows.Forms.ListView();
-            this.colDNo = new System.Windows.Forms.ColumnHeader();
-            this.colDDrugCode = new System.Windows.Forms.ColumnHeader();
-            this.colDAmount = new System.Windows.Forms.ColumnHeader();
-            this.colDUnit = new System.Windows.Forms.ColumnHeader();
-            this.colDDrugName = new System.Windows.Forms.ColumnHeader();
-            this.grpChofuku = new System.Windows.Forms.GroupBox();
-            this.lstChofuku = new System.Windows.Forms.ListView();
-            this.colNo = new System.Windows.Forms.ColumnHeader();
-            this.colShohouDate = new System.Windows.Forms.ColumnHeader();
-            this.colKikan = new System.Windows.Forms.ColumnHeader();
-            this.colDrugCode = new System.Windows.Forms.ColumnHeader();
-            this.colAmount = new System.Windows.Forms.ColumnHeader();
-            this.colUnit = new System.Windows.Forms.ColumnHeader();
-            this.colKonkai = new System.Windows.Forms.ColumnHeader();
-            this.colDrugName = new System.Windows.Forms.ColumnHeader();
-            this.pnlBottom = new System.Windows.Forms.Panel();
-            this.btClose = new System.Windows.Forms.Button();
-            this.pnlTop.SuspendLayout();
-            this.splitContainer1.Panel1.SuspendLayout();
-            this.splitContainer1.Panel2.SuspendLayout();
-            this.splitContainer1.SuspendLayout();
-            this.grpDrug.SuspendLayout();
-            this.grpChofuku.SuspendLayout();
-            this.pnlBottom.SuspendLayout();
-            this.SuspendLayout();
-            // 
-            // pnlTop
-            // 
-            this.pnlTop.Controls.Add(this.label1);
-            this.pnlTop.Controls.Add(this.txPtID);
-            this.pnlTop.Controls.Add(this.label2);
-            this.pnlTop.Controls.Add(this.txName);
-            this.pnlTop.Controls.Add(this.label3);
-            this.pnlTop.Controls.Add(this.txResult);
-            this.pnlTop.Controls.Add(this.label4);
-            this.pnlTop.Controls.Add(this.txCheckDate);
-            this.pnlTop.Controls.Add(this.label5);
-            this.pnlTop.Controls.Add(this.txHknNo);
-            this.pnlTop.Controls.Add(this.label6);
-            this.pnlTop.Controls.Add(this.txKigo);
-            this.pnlTop.Controls.Add(this.label7);
-            this.pnlTop.Controls.Add(this.txBango);
-            this.pnlTop.Controls.Add(this.label8);
-            this.pnlTop.Controls.Add(this.txEdaban);
-            this.pnlTop.Dock = System.Windows.Forms.DockStyle.Top;
-            this.pnlTop.Location = new System.Drawing.Point(0, 0);
-            this.pnlTop.Name = "pnlTop";
-            this.pnlTop.Size = new System.Drawing.Size(1008, 76);
-            this.pnlTop.TabIndex = 1;
-            // 
-            // label1
-            // 
-            this.label1.AutoSize = true;
-            this.label1.Location = new System.Drawing.Point(12, 15);
-            this.label1.Name = "label1";
-            this.label1.Text = "患者番号";
-            // 
-            // txPtID
-            // 
-            this.txPtID.Location = new System.Drawing.Point(96, 12);
-            this.txPtID.Name = "txPtID";
-            this.txPtID.ReadOnly = true;
-            this.txPtID.Size = new System.Drawing.Size(120, 24);
-            this.txPtID.TabIndex = 1;
-            // 
-            // label2
-            // 
-            this.label2.AutoSize = true;
-            this.label2.Location = new System.Drawing.Point(236, 15);
-            this.label2.Name = "label2";
-            this.label2.Text = "氏名";
-            // 
-            // txName
-            // 
-            this.txName.Location = new System.Drawing.Point(300, 12);
-            this.txName.Name = "txName";
-            this.txName.ReadOnly = true;
-            this.txName.Size = new System.Drawing.Size(200, 24);
-            this.txName.TabIndex = 2;
-            // 
-            // label3
-            // 
-            this.label3.AutoSize = true;
-            this.label3.Location = new System.Drawing.Point(520, 15);
-            this.label3.Name = "label3";
-            this.label3.Text = "結果";
-            // 
-            // txResult
-            // 
-            this.txResult.Location = new System.Drawing.Point(568, 12);
-            this.txResult.Name = "txResult";
-            this.txResult.ReadOnly = true;
-            this.txResult.Size = new System.Drawing.Size(100, 24);
-            this.txResult.TabIndex = 3;
-            // 
-            // label4
-            // 
-            this.label4.AutoSize = true;
-            this.label4.Location = new System.Drawing.Point(688, 15);
-            this.label4.Name = "label4";
-            this.label4.Text = "チェック日時";
-            // 
-            // txCheckDate
-            // 
-            this.txCheckDate.Location = new System.Drawing.Point(780, 12);
-            this.txCheckDate.Name = "txCheckDate";
-            this.txCheckDate.ReadOnly = true;
-            this.txCheckDate.Size = new System.Drawing.Size(160, 24);
-            this.txCheckDate.TabIndex = 4;
-            // 
-            // label5
-            // 
-            this.label5.AutoSize = true;
-            this.label5.Location = new System.Drawing.Point(12, 45);
-            this.label5.Name = "label5";
-            this.label5.Text = "保険者番号";
-            // 
-            // txHknNo
-            // 
-            this.txHknNo.Location = new System.Drawing.Point(96, 42);
-            this.txHknNo.Name = "txHknNo";
-            this.txHknNo.ReadOnly = true;
-            this.txHknNo.Size = new System.Drawing.Size(120, 24);
-            this.txHknNo.TabIndex = 5;
-            // 
-            // label6
-            // 
-            this.label6.AutoSize = true;
-            this.label6.Location = new System.Drawing.Point(236, 45);
-            this.label6.Name = "label6";
-            this.label6.Text = "記号";
-            // 
-            // txKigo
-            // 
-            this.txKigo.Location = new System.Drawing.Point(300, 42);
-            this.txKigo.Name = "txKigo";
-            this.txKigo.ReadOnly = true;
-            this.txKigo.Size = new System.Drawing.Size(200, 24);
-            this.txKigo.TabIndex = 6;
-            // 
-            // label7
-            // 
-            this.label7.AutoSize = true;
-            this.label7.Location = new System.Drawing.Point(520, 45);
-            this.label7.Name = "label7";
-            this.label7.Text = "番号";
-            // 
-            // txBango
-            // 
-            this.txBango.Location = new System.Drawing.Point(568, 42);
-            this.txBango.Name = "txBango";
-            this.txBango.ReadOnly = true;
-            this.txBango.Size = new System.Drawing.Size(100, 24);
-            this.txBango.TabIndex = 7;
-            // 
-            // label8
-            // 
-            this.label8.AutoSize = true;
-            this.label8.Location = new System.Drawing.Point(688, 45);
-            this.label8.Name = "label8";
-            this.label8.Text = "枝番";
-            // 
-            // txEdaban
-            // 
-            this.txEdaban.Location = new System.Drawing.Point(780, 42);
-            this.txEdaban.Name = "txEdaban";
-            this.txEdaban.ReadOnly = true;
-            this.txEdaban.Size = new System.Drawing.Size(60, 24);
-            this.txEdaban.TabIndex = 8;
-            // 
-            // splitContainer1
-            // 
-            this.splitContainer1.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.splitContainer1.Name = "splitContainer1";
-            this.splitContainer1.Panel1.Controls.Add(this.grpDrug);
-            this.splitContainer1.Panel2.Controls.Add(this.grpChofuku);
-            this.splitContainer1.Size = new System.Drawing.Size(1008, 357);
-            this.splitContainer1.TabIndex = 9;
-            // 
-            // grpDrug
-            // 
-            this.grpDrug.Controls.Add(this.lstDrug);
-            this.grpDrug.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.grpDrug.Name = "grpDrug";
-            this.grpDrug.TabIndex = 0;
-            this.grpDrug.TabStop = false;
-            this.grpDrug.Text = "処方薬品";
-            // 
-            // lstDrug
-            // 
-            this.lstDrug.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
-            this.colDNo,
-            this.colDDrugCode,
-            this.colDAmount,
-            this.colDUnit,
-            this.colDDrugName});
-            this.lstDrug.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.lstDrug.FullRowSelect = true;
-            this.lstDrug.GridLines = true;
-            this.lstDrug.HideSelection = false;
-            this.lstDrug.MultiSelect = false;
-            this.lstDrug.Name = "lstDrug";
-            this.lstDrug.TabIndex = 0;
-            this.lstDrug.UseCompatibleStateImageBehavior = false;
-            this.lstDrug.View = System.Windows.Forms.View.Details;
-            // 
-            // colDNo
-            // 
-            this.colDNo.Text = "No";
-            // 
-            // colDDrugCode
-            // 
-            this.colDDrugCode.Text = "薬品コード";
-            // 
-            // colDAmount
-            // 
-            this.colDAmount.Text = "数量";
-            this.colDAmount.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
-            // 
-            // colDUnit
-            // 
-            this.colDUnit.Text = "単位";
-            // 
-            // colDDrugName
-            // 
-            this.colDDrugName.Text = "薬品名";
-            // 
-            // grpChofuku
-            // 
-            this.grpChofuku.Controls.Add(this.lstChofuku);
-            this.grpChofuku.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.grpChofuku.Name = "grpChofuku";
-            this.grpChofuku.TabIndex = 0;
-            this.grpChofuku.TabStop = false;
-            this.grpChofuku.Text = "重複薬品";
-            // 
-            // lstChofuku
-            // 
-            this.lstChofuku.Columns.AddRange(new System.Windows.Forms.ColumnHeader[] {
-            this.colNo,
-            this.colShohouDate,
-            this.colKikan,
-            this.colDrugCode,
-            this.colAmount,
-            this.colUnit,
-            this.colKonkai,
-            this.colDrugName});
-            this.lstChofuku.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.lstChofuku.FullRowSelect = true;
-            this.lstChofuku.GridLines = true;
-            this.lstChofuku.HideSelection = false;
-            this.lstChofuku.MultiSelect = false;
-            this.lstChofuku.Name = "lstChofuku";
-            this.lstChofuku.TabIndex = 0;
-            this.lstChofuku.UseCompatibleStateImageBehavior = false;
-            this.lstChofuku.View = System.Windows.Forms.View.Details;
-            // 
-            // colNo
-            // 
-            this.colNo.Text = "No";
-            // 
-            // colShohouDate
-            // 
-            this.colShohouDate.Text = "処方日";
-            // 
-            // colKikan
-            // 
-            this.colKikan.Text = "医療機関";
-            // 
-            // colDrugCode
-            // 
-            this.colDrugCode.Text = "薬品コード";
-            // 
-            // colAmount
-            // 
-            this.colAmount.Text = "数量";
-            this.colAmount.TextAlign = System.Windows.Forms.HorizontalAlignment.Right;
-            // 
-            // colUnit
-            // 
-            this.colUnit.Text = "単位";
-            // 
-            // colKonkai
-            // 
-            this.colKonkai.Text = "今回処方";
-            this.colKonkai.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
-            // 
-            // colDrugName
-            // 
-            this.colDrugName.Text = "薬品名";
-            // 
-            // pnlBottom
-            // 
-            this.pnlBottom.Controls.Add(this.btClose);
-            this.pnlBottom.Dock = System.Windows.Forms.DockStyle.Bottom;
-            this.pnlBottom.Name = "pnlBottom";
-            this.pnlBottom.Size = new System.Drawing.Size(1008, 48);
-            this.pnlBottom.TabIndex = 0;
-            // 
-            // btClose
-            // 
-            this.btClose.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
-            this.btClose.Location = new System.Drawing.Point(884, 8);
-            this.btClose.Name = "btClose";
-            this.btClose.Size = new System.Drawing.Size(112, 32);
-            this.btClose.TabIndex = 0;
-            this.btClose.Text = "閉じる";
-            this.btClose.UseVisualStyleBackColor = true;
-            this.btClose.Click += new System.EventHandler(this.btClose_Click);
-            // 
-            // frmCheck2
-            // 
-            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
-            this.CancelButton = this.btClose;
-            this.ClientSize = new System.Drawing.Size(1008, 481);
-            this.Controls.Add(this.splitContainer1);
-            this.Controls.Add(this.pnlBottom);
-            this.Controls.Add(this.pnlTop);
-            this.Font = new System.Drawing.Font("Meiryo UI", 9.75F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(128)));
-            this.MinimizeBox = false;
-            this.Name = "frmCheck2";
-            this.ShowIcon = false;
-            this.ShowInTaskbar = false;
-            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterParent;
-            this.Text = "重複投薬チェック結果";
-            this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.frmCheck2_FormClosing);
-            this.Load += new System.EventHandler(this.frmCheck2_Load);
-            this.pnlTop.ResumeLayout(false);
-            this.pnlTop.PerformLayout();
-            this.splitContainer1.Panel1.ResumeLayout(false);
-            this.splitContainer1.Panel2.ResumeLayout(false);
-            this.splitContainer1.ResumeLayout(false);
-            this.grpDrug.ResumeLayout(false);
-            this.grpChofuku.ResumeLayout(false);
-            this.pnlBottom.ResumeLayout(false);
-            this.ResumeLayout(false);
-        }
-
-        #endregion
-
-        private System.Windows.Forms.Panel pnlTop;
-        private System.Windows.Forms.Label label1;
-        private System.Windows.Forms.TextBox txPtID;
-        private System.Windows.Forms.Label label2;
-        private System.Windows.Forms.TextBox txName;
-        private System.Windows.Forms.Label label3;
-        private System.Windows.Forms.TextBox txResult;
-        private System.Windows.Forms.Label label4;
-        private System.Windows.Forms.TextBox txCheckDate;
-        private System.Windows.Forms.Label label5;
-        private System.Windows.Forms.TextBox txHknNo;
-        private System.Windows.Forms.Label label6;
-        private System.Windows.Forms.TextBox txKigo;
-        private System.Windows.Forms.Label label7;
-        private System.Windows.Forms.TextBox txBango;
-        private System.Windows.Forms.Label label8;
-        private System.Windows.Forms.TextBox txEdaban;
-        private System.Windows.Forms.SplitContainer splitContainer1;
-        private System.Windows.Forms.GroupBox grpDrug;
-        private System.Windows.Forms.ListView lstDrug;
-        private System.Windows.Forms.ColumnHeader colDNo;
-        private System.Windows.Forms.ColumnHeader colDDrugCode;
-        private System.Windows.Forms.ColumnHeader colDAmount;
-        private System.Windows.Forms.ColumnHeader colDUnit;
-        private System.Windows.Forms.ColumnHeader colDDrugName;
-        private System.Windows.Forms.GroupBox grpChofuku;
-        private System.Windows.Forms.ListView lstChofuku;
-        private System.Windows.Forms.ColumnHeader colNo;
-        private System.Windows.Forms.ColumnHeader colShohouDate;
-        private System.Windows.Forms.ColumnHeader colKikan;
-        private System.Windows.Forms.ColumnHeader colDrugCode;
-        private System.Windows.Forms.ColumnHeader colAmount;
-        private System.Windows.Forms.ColumnHeader colUnit;
-        private System.Windows.Forms.ColumnHeader colKonkai;
-        private System.Windows.Forms.ColumnHeader colDrugName;
-        private System.Windows.Forms.Panel pnlBottom;
-        private System.Windows.Forms.Button btClose;
     }
 }
