@@ -455,7 +455,16 @@ namespace Prescription
         public int CreateHenkouShomeiRequest(ChofukuCheck cfc, string sShohouID, string sMes, XmlSign xs, string sKey, string sPin, bool bWatch, bool bSign) { throw new NotImplementedException("issue 6"); }
         public int CreateShomeiMultiRequest(ChofukuCheck cfc, string sMes, ref string sPreID, string sKey, bool bWatch, bool bSign) { throw new NotImplementedException("issue 6"); }
         public int CreateHenkouShomeiMultiRequest(ChofukuCheck cfc, string sShohouID, string sMes, ref string sPreID, string sKey, bool bWatch, bool bSign) { throw new NotImplementedException("issue 6"); }
-        public bool LoginNinsyo(int iType, string sID, string sName) { throw new NotImplementedException("issue 6"); }
+        /// <summary>
+        /// リモート署名の認証トークン取得(署名モジュール種別・署名者ID・署名者名)
+        /// </summary>
+        public bool LoginNinsyo(int iType, string sID, string sName)
+        {
+            using (XmlSign xs = new XmlSign())
+            {
+                return xs.LoginNinsyo(iType, sID, sName);
+            }
+        }
         #endregion
 
         #region 顔認証資格確認結果・ORCA処方 (issue 7)
