@@ -134,6 +134,62 @@ class Terminal:
         return [("PrescriptionId", p["id"]), ("AccessCode", p["access"]), ("PatientId", p["patient"]),
                 ("Name", p["name"]), ("PrescriptionDate", p["date"])]
 
+    def kept(self, pid, status, what):
+        """The kept prescription with this ID, which must be in the given state for `what`."""
+        p = self.find(pid)
+        if p is None:
+            raise ServiceError("EPSE1001", "処方箋IDが登録されていません[%s]" % pid)
+        if p["status"] != status:
+            raise ServiceError("EPSE1002", "%sできない処方箋です(%s)[%s]" % (what, p["status"], pid))
+        return p
+
+    def pir02(self, hosp, body):
+        """Cancel: a registered prescription becomes cancelled."""
+        p = self.kept(text(body, "PrescriptionId"), "registered", "取消")
+        p["status"] = "cancelled"
+        self.save()
+        return [("PrescriptionId", p["id"])]
+
+    def pir03(self, hosp, body):
+        """Change: a new prescription (new ID and access code) replaces the registered one."""
+        old = self.kept(text(body, "PrescriptionId"), "registered", "変更")
+        items = self.pir01(hosp, body)
+        old["status"], self.rx[-1]["replaces"] = "changed", old["id"]
+        self.save()
+        return items
+
+    def pir04(self, hosp, body):
+        """Undo a cancel: the cancelled prescription is registered again."""
+        p = self.kept(text(body, "PrescriptionId"), "cancelled", "取消の取消")
+        p["status"] = "registered"
+        self.save()
+        return [("PrescriptionId", p["id"])]
+
+    def pir05(self, hosp, body):
+        """Undo a change: the prescription the change issued goes, the one it replaced comes back."""
+        new = self.kept(text(body, "PrescriptionId"), "registered", "変更の取消")
+        old_id = text(body, "OriginalPrescriptionId")
+        if new.get("replaces") != old_id:
+            raise ServiceError("EPSE1003", "変更元の処方箋IDが違います[%s]" % old_id)
+        new["status"] = "withdrawn"
+        self.find(old_id)["status"] = "registered"
+        self.save()
+        return [("PrescriptionId", old_id)]
+
+    def pir06(self, hosp, body):
+        """Copy: a one-page PDF of the kept prescription, as Base64."""
+        p = self.kept(text(body, "PrescriptionId"), "registered", "控え取得")
+        kept = ET.Element("MessageBody")
+        ET.SubElement(kept, "PrescriptionInformation").text = p["payload"]
+        recs = csv_records(self.payload_csv(kept))
+        lines = ["処方箋控え", "処方箋ID: " + p["id"], "引換番号: " + p["access"],
+                 "医療機関: " + p["hospname"], "患者: %s %s" % (p["patient"], p["name"]),
+                 "交付年月日: " + p["date"], ""]
+        for r in recs.get("201", []):
+            if len(r) > 9:
+                lines.append("RP%s  %s  %s%s" % (r[1], r[6], r[7], r[9]))
+        return self.registered(p) + [("PrescriptionPdf", base64.b64encode(make_pdf(lines)).decode())]
+
     # --- dispensing results, prescription ID search, history/health-check PDFs, consent ---
     consent = []    # consent records (--consent): insured, name, medication/checkup "1", checkups
 
@@ -213,6 +269,7 @@ class Terminal:
                                          ("SpecificHealthCheckupsInfoConsFlg", c.get("checkup", "0"))]
 
     KINDS = {"EPSsiCOM01": com01, "EPSsiDMP01": dmp01, "EPSsiDMP02": dmp02, "EPSsiPIR01": pir01,
+             "EPSsiPIR02": pir02, "EPSsiPIR03": pir03, "EPSsiPIR04": pir04, "EPSsiPIR05": pir05, "EPSsiPIR06": pir06,
              "EPSsiPIR07": pir07, "EPSsiDRR01": drr01, "OQSsiPDF01": pdf01, "OQSsiPDF02": pdf02, "OQSsiCNS01": cns01}
 
     # --- files -------------------------------------------------------------
@@ -260,7 +317,7 @@ class ServiceError(Exception):
 
 # result codes of the history/health-check PDFs (OnShikaku maps them to the ErrCode values)
 NO_DATA, NO_CONSENT = "OQSW0001", "OQSW0002"
-STATUS = {"registered": "登録済", "cancelled": "取消済", "changed": "変更済"}
+STATUS = {"registered": "登録済", "cancelled": "取消済", "changed": "変更済", "withdrawn": "取消済"}
 
 
 def dispense(state, pid, pharmacy):
