@@ -99,5 +99,107 @@ namespace Prescription.Tests
                 Assert.Equal("", Program.workPIN);
             }
         }
+
+        /// <summary>資格確認端末の代替が登録した処方箋(prescriptions.json)</summary>
+        private static string Kept(string sWork)
+        {
+            return File.ReadAllText(Path.Combine(sWork, "state", "prescriptions.json"));
+        }
+
+        /// <summary>署名付きXML(代替が保持する処方箋情報のBase64を戻したもの)に署名があるか</summary>
+        private static bool HasSignedPayload(string sWork)
+        {
+            System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(Kept(sWork), "\"payload\": \"([^\"]+)\"");
+            return System.Text.Encoding.UTF8.GetString(Convert.FromBase64String(m.Groups[1].Value)).Contains("<Signature><SignatureValue>");
+        }
+
+        [Fact]
+        public void ShomeiWithCardRegistersSignedXmlAndRefusesWrongPin()
+        {
+            string sWork = Helpers.Work("shomei");
+            using (Helpers.StartTerminal(sWork, s => s.ShomeiAppliIndex2 = (int)SignComp.HPKI))
+            {
+                Assert.Equal(ErrCode.ADD_SIGN_ERR & 0xFF, Helpers.Run(out _, "/shomei", "S1", Helpers.Data("a.csv"), "9999", "1", "1"));
+                Assert.Equal(0, Helpers.Run(out string sOut, "/shomei", "S2", Helpers.Data("a.csv"), "1234", "1", "1"));
+                Assert.Equal("", sOut.Trim());
+                Assert.True(HasSignedPayload(sWork));
+            }
+        }
+
+        [Fact]
+        public void SignatureThatDoesNotVerifyIsRefusedWhenChecked()
+        {
+            string sWork = Helpers.Work("verify");
+            using (Helpers.StartTerminal(sWork, s => s.ShomeiAppliIndex2 = (int)SignComp.MS))
+            {
+                // 信頼されていない別のカードで署名する
+                Environment.SetEnvironmentVariable("SIGNSTUB_CARD", "other");
+                try
+                {
+                    Assert.Equal(ErrCode.VERIFY_SIGN_ERR & 0xFF, Helpers.Run(out _, "/shomei", "V1", Helpers.Data("a.csv"), "1234", "1", "1"));
+                    Assert.Equal(0, Helpers.Run(out _, "/shomei", "V2", Helpers.Data("a.csv"), "1234", "0", "1"));
+                }
+                finally
+                {
+                    Environment.SetEnvironmentVariable("SIGNSTUB_CARD", null);
+                }
+            }
+        }
+
+        [Fact]
+        public void ModuleIndexChoosesToolRemoteOrNone()
+        {
+            string sWork = Helpers.Work("dispatch");
+            string sTool = Path.Combine(Helpers.Stubs, "sign", "state", "tool_token_T-DSP");
+            File.Delete(sTool);
+            File.Delete(Token("T-DSP"));
+            using (Helpers.StartTerminal(sWork, s =>
+            {
+                s.ShomeiAppliIndex2 = (int)RemoteComp.MD_SOLUTION;
+                s.ShomeiID = "T-DSP";
+                s.ShomeiName = "医師 四郎";
+                s.MelsignExe = Path.Combine(Helpers.Dir, "PrescriptionSign.exe");
+            }))
+            {
+                // 外部署名ツール：ログイン(PrePinCache)前は署名できない
+                Assert.Equal(ErrCode.ADD_SIGN_ERR & 0xFF, Helpers.Run(out _, "/shomei", "D1", Helpers.Data("a.csv"), "", "1", "1"));
+                Assert.Equal(0, Helpers.Run(out _, "/token", "7", "T-DSP", "医師 四郎"));
+                Assert.Equal(0, Helpers.Run(out _, "/shomei", "D2", Helpers.Data("a.csv"), "", "1", "1"));
+
+                // リモート署名：トークン取得後はPINなし。検証できないモジュールは署名検証の指定があっても検証しない
+                SetModule((int)RemoteComp.FP_MYSECURE2);
+                Assert.Equal(0, Helpers.Run(out _, "/token", "2", "T-DSP", "医師 四郎"));
+                Assert.Equal(0, Helpers.Run(out _, "/shomei", "D3", Helpers.Data("a.csv"), "", "1", "1"));
+                using (new XmlSign("T-DSP")) { }
+
+                SetModule(0);
+                Assert.Equal(ErrCode.SIGN_NOT_SELECT & 0xFF, Helpers.Run(out _, "/shomei", "D4", Helpers.Data("a.csv"), "1234", "1", "1"));
+            }
+            File.Delete(sTool);
+        }
+
+        [Fact]
+        public void SignedChangeAndMultiRegisterWithOnePin()
+        {
+            string sWork = Helpers.Work("multi");
+            using (Helpers.StartTerminal(sWork, s => s.ShomeiAppliIndex2 = (int)SignComp.HPKI))
+            {
+                Assert.Equal(0, Helpers.Run(out string sOut, "/syomei_multi", "M1", "1234", Helpers.Data("a.csv"), "", Helpers.Data("b.csv"), "", "", "1"));
+                string[] ids = sOut.Trim().Split(',');
+                Assert.Equal(2, ids.Length);
+
+                Assert.Equal(0, Helpers.Run(out _, "/shomei", "C1", Helpers.Data("b.csv"), "1234", "1", "1", ids[0]));
+                Assert.Matches("\"id\": \"" + ids[0] + "\"[^}]*\"status\": \"changed\"", Kept(sWork));
+            }
+        }
+
+        /// <summary>試験用の設定の署名モジュールを変える</summary>
+        private static void SetModule(int iModule)
+        {
+            SetDoc sd = new SetDoc();
+            sd.appSettings.ShomeiAppliIndex2 = iModule;
+            sd.Save();
+            File.Copy(SetDoc.SettingPath, Path.Combine(Helpers.Dir, SetDoc.SETTING_FILE), true);
+        }
     }
 }

@@ -681,10 +681,192 @@ namespace Prescription
         #endregion
 
         #region 署名付き登録・変更・認証 (issue 6)
-        public int CreateShomeiRequest(ChofukuCheck cfc, string sMes, XmlSign xs, string sKey, string sPin, bool bWatch, bool bSign) { throw new NotImplementedException("issue 6"); }
-        public int CreateHenkouShomeiRequest(ChofukuCheck cfc, string sShohouID, string sMes, XmlSign xs, string sKey, string sPin, bool bWatch, bool bSign) { throw new NotImplementedException("issue 6"); }
-        public int CreateShomeiMultiRequest(ChofukuCheck cfc, string sMes, ref string sPreID, string sKey, bool bWatch, bool bSign) { throw new NotImplementedException("issue 6"); }
-        public int CreateHenkouShomeiMultiRequest(ChofukuCheck cfc, string sShohouID, string sMes, ref string sPreID, string sKey, bool bWatch, bool bSign) { throw new NotImplementedException("issue 6"); }
+        /// <summary>
+        /// 処方箋登録(署名あり)
+        /// </summary>
+        /// <param name="xs">署名モジュール(nullなら Program.xs を使う)</param>
+        /// <param name="sPin">PIN(空ならキャッシュ、なければ入力)</param>
+        /// <param name="bSign">PINを使う署名モジュール</param>
+        /// <returns>終了コード(正常時0、エラー時はErrCodeの最初のエラー)</returns>
+        public int CreateShomeiRequest(ChofukuCheck cfc, string sMes, XmlSign xs, string sKey, string sPin, bool bWatch, bool bSign)
+        {
+            string sPreID = "";
+            return SendShomeiRequest(REGIST, cfc, "", sMes, xs, sKey, ref sPin, bWatch, bSign, ref sPreID);
+        }
+
+        /// <summary>
+        /// 処方箋変更(署名あり)
+        /// </summary>
+        public int CreateHenkouShomeiRequest(ChofukuCheck cfc, string sShohouID, string sMes, XmlSign xs, string sKey, string sPin, bool bWatch, bool bSign)
+        {
+            string sPreID = "";
+            return SendShomeiRequest(CHANGE, cfc, sShohouID, sMes, xs, sKey, ref sPin, bWatch, bSign, ref sPreID);
+        }
+
+        /// <summary>
+        /// 複数処方登録(署名あり)：PINは Program.workPIN(2枚目も同じPINを使う)。取消に処方箋IDが要るため、常に応答を待つ
+        /// </summary>
+        public int CreateShomeiMultiRequest(ChofukuCheck cfc, string sMes, ref string sPreID, string sKey, bool bWatch, bool bSign)
+        {
+            return SendShomeiMultiRequest(REGIST, cfc, "", sMes, ref sPreID, sKey, bSign);
+        }
+
+        /// <summary>
+        /// 複数処方変更(署名あり)
+        /// </summary>
+        public int CreateHenkouShomeiMultiRequest(ChofukuCheck cfc, string sShohouID, string sMes, ref string sPreID, string sKey, bool bWatch, bool bSign)
+        {
+            return SendShomeiMultiRequest(CHANGE, cfc, sShohouID, sMes, ref sPreID, sKey, bSign);
+        }
+
+        /// <summary>複数処方の署名付き登録・変更(入力したPINを2枚目に渡す)</summary>
+        private int SendShomeiMultiRequest(string sKind, ChofukuCheck cfc, string sShohouID, string sMes, ref string sPreID, string sKey, bool bSign)
+        {
+            string sPin = Program.workPIN;
+            int iRtn = SendShomeiRequest(sKind, cfc, sShohouID, sMes, null, sKey, ref sPin, true, bSign, ref sPreID);
+            // PINキャッシュを使わない設定では SetPinCash が消すため、2枚目用に戻す
+            if (iRtn == ErrCode.NO_ERR && !sd.appSettings.ChkPIN)
+            {
+                Program.workPIN = sPin;
+            }
+            return iRtn;
+        }
+
+        /// <summary>
+        /// 署名付き登録・変更：処方箋CSVを署名付きXMLにして、署名なしと同じ要求で送る
+        /// </summary>
+        private int SendShomeiRequest(string sKind, ChofukuCheck cfc, string sShohouID, string sMes, XmlSign xs, string sKey, ref string sPin, bool bWait, bool bSign, ref string sPreID)
+        {
+            int iModule = sd.appSettings.ShomeiAppliIndex2;
+            if (iModule <= 0)
+            {
+                ErrorLog.Write("[処方登録(署名あり)]：使用する署名モジュールが選択されていません", null, false);
+                return ErrCode.SetErr(ErrCode.SIGN_NOT_SELECT);
+            }
+            // ウィンドウで署名する間は署名モジュールを保持する(設定画面のOKで破棄される)
+            if (xs == null)
+            {
+                if (Program.xs == null || !Program.xs.bInit)
+                {
+                    Program.xs = new XmlSign(iModule, sd.appSettings.ShomeiID);
+                }
+                xs = Program.xs;
+                if (!xs.bInit)
+                {
+                    Program.xs = null;
+                    return ErrCode.SetErr(ErrCode.ADD_SIGN_ERR, "署名モジュールの初期化に失敗しました");
+                }
+            }
+
+            string sPayload = SignShohou(cfc, xs, iModule, ref sPin, bSign);
+            if (sPayload == null)
+            {
+                return Program.exeRtn;
+            }
+            if (!SendShohouRequest(sKind, cfc, sShohouID, sMes, sKey, bWait, ref sPreID, sPayload))
+            {
+                return ErrCode.SetErr(sKind == CHANGE ? ErrCode.CHANGE_ERR : ErrCode.ADD_SYOHOU_ERR);
+            }
+            return ErrCode.NO_ERR;
+        }
+
+        /// <summary>外部署名ツールで署名する署名モジュール</summary>
+        private static bool IsToolModule(int iModule)
+        {
+            return iModule == 5 || iModule == 6 || iModule == (int)RemoteComp.MD_SOLUTION || iModule == 8 || iModule == 11;
+        }
+
+        /// <summary>
+        /// 処方箋CSVを選択された署名モジュールで署名付きXMLにする
+        /// </summary>
+        /// <returns>署名付きXMLのBase64(エラー時はnull、ErrCodeを設定済み)</returns>
+        private string SignShohou(ChofukuCheck cfc, XmlSign xs, int iModule, ref string sPin, bool bSign)
+        {
+            string sBase = Path.Combine(Path.GetTempPath(), "shomei_" + Guid.NewGuid().ToString("N"));
+            string sCSVFile = sBase + ".csv";
+            string sXMLFile = sBase + ".xml";
+            string sSignFile = sBase + "_sign.xml";
+            // PINは外部署名ツール以外のPINを使うモジュールのみ(外部署名ツールはツールが入力を受ける)
+            bool bPin = bSign && !IsToolModule(iModule);
+            try
+            {
+                if (bPin)
+                {
+                    // キャッシュの確認はカードの証明書を記録するため、PIN指定時も先におこなう
+                    string sCash = xs.CheckPinCash(sd.appSettings.ChkPIN, sd.appSettings.PinCash);
+                    if (StrUty.IsEmpty(sPin))
+                    {
+                        sPin = sCash;
+                    }
+                    if (StrUty.IsEmpty(sPin))
+                    {
+                        using (frmPin f = new frmPin())
+                        {
+                            if (f.ShowDialog() != System.Windows.Forms.DialogResult.OK || StrUty.IsEmpty(f.Pin))
+                            {
+                                ErrorLog.Write("[処方登録(署名あり)]：PIN入力がキャンセルされました", null, false);
+                                ErrCode.SetErr(ErrCode.INPUT_PIN_CANCEL);
+                                return null;
+                            }
+                            sPin = f.Pin;
+                        }
+                    }
+                }
+
+                File.WriteAllText(sCSVFile, cfc.CSV, new UTF8Encoding(false));
+                if (xs.CSVtoXML(sCSVFile, sXMLFile) != 0)
+                {
+                    ErrCode.SetErr(ErrCode.CSVTOXML_ERR);
+                    return null;
+                }
+
+                int iRtn = IsToolModule(iModule)
+                    ? xs.CreateSignXml(sd.appSettings.MelsignExe, sXMLFile, sSignFile, sd.appSettings.ShomeiID, sd.appSettings.ShomeiName)
+                    : xs.CreateSignXml(sXMLFile, sSignFile, sPin ?? "");
+                if (iRtn != 0)
+                {
+                    // 誤ったPINをキャッシュに残さない
+                    if (bPin)
+                    {
+                        xs.SetPinCash(sd.appSettings.ChkPIN, "");
+                    }
+                    ErrCode.SetErr(ErrCode.ADD_SIGN_ERR, "署名モジュール[" + iModule + "] 結果[" + iRtn + "]");
+                    return null;
+                }
+                // 署名検証は検証できるモジュール(HPKIカード・MS)のみ
+                if (sd.appSettings.ChkKensho && (iModule == (int)SignComp.HPKI || iModule == (int)SignComp.MS))
+                {
+                    if (xs.VerifySignXml(sSignFile) != 0)
+                    {
+                        ErrCode.SetErr(ErrCode.VERIFY_SIGN_ERR);
+                        return null;
+                    }
+                }
+                if (bPin)
+                {
+                    xs.SetPinCash(sd.appSettings.ChkPIN, sPin);
+                }
+                TraceLog.Write("署名付きXML作成[" + iModule + "]");
+                return Convert.ToBase64String(File.ReadAllBytes(sSignFile));
+            }
+            catch (Exception ex)
+            {
+                ErrorLog.Write("[処方登録(署名あり)]：署名エラー", ex, false);
+                ErrCode.SetErr(ErrCode.ADD_SIGN_ERR, ex);
+                return null;
+            }
+            finally
+            {
+                foreach (string sFile in new string[] { sCSVFile, sXMLFile, sSignFile })
+                {
+                    if (File.Exists(sFile))
+                    {
+                        File.Delete(sFile);
+                    }
+                }
+            }
+        }
+
         /// <summary>
         /// リモート署名の認証トークン取得(署名モジュール種別・署名者ID・署名者名)
         /// </summary>
