@@ -81,8 +81,12 @@ class Terminal:
         return next((p for p in self.rx if p["id"] == pid), None)
 
     def payload_csv(self, body):
-        """The prescription CSV carried as Base64 (of the CSV itself)."""
-        return base64.b64decode(text(body, "PrescriptionInformation")).decode("utf-8")
+        """The prescription CSV carried as Base64 of the CSV itself, or of the signed prescription XML
+        (one Record element a CSV line)."""
+        data = base64.b64decode(text(body, "PrescriptionInformation"))
+        if data.lstrip().startswith(b"<"):
+            return "\n".join(r.text or "" for r in decode_xml(data)[0].iter("Record"))
+        return data.decode("utf-8")
 
     # --- kinds -------------------------------------------------------------
     def com01(self, hosp, body):

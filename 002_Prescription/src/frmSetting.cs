@@ -56,6 +56,7 @@ namespace Prescription
                 // Reached only after a successful save; Cancel never disposes it. The null check
                 // skips the call when xs was never set.
                 Program.xs?.Dispose();
+                Program.xs = null;
                 Close();
             }
         }
