@@ -947,7 +947,7 @@ namespace Prescription
             {
                 using (ORCAConnect oc = new ORCAConnect())
                 {
-                    System.Collections.Generic.List<Shikaku> list = oc.GetPatient(sk.Birth, sk.Sex, sk.H_bango, sk.Kigo, sk.Bango, sk.EdaBan);
+                    List<Shikaku> list = oc.GetPatient(sk.Birth, sk.Sex, sk.H_bango, sk.Kigo, sk.Bango, sk.EdaBan);
                     if (list.Count == 1)
                     {
                         sk.PtID = list[0].PtID;
@@ -960,14 +960,7 @@ namespace Prescription
             {
                 try
                 {
-                    // 氏名欄には識別用の日時を入れる(コマンドの薬歴照会と同じ)
-                    Shikaku s = new Shikaku();
-                    s.H_bango = sk.H_bango;
-                    s.Kigo = sk.Kigo;
-                    s.Bango = sk.Bango;
-                    s.EdaBan = sk.EdaBan;
-                    s.Name = DateTime.Now.ToString("yyyyMMddHHmmss");
-                    string sPdf = CreateYakurekiRequest(s, 1, "FACE", "");
+                    string sPdf = CreateYakurekiRequest(PdfTarget(sk), 1, "FACE", "");
                     TraceLog.Write("薬剤情報PDF取得[" + sPdf + "]");
                 }
                 catch (Exception ex)
@@ -976,6 +969,20 @@ namespace Prescription
                 }
             }
             return sk;
+        }
+
+        /// <summary>
+        /// PDF要求の被保険者(保険証の記号・番号等のみ、氏名欄には識別用の日時を入れる：コマンドの照会と同じ)
+        /// </summary>
+        public static Shikaku PdfTarget(Shikaku sk)
+        {
+            Shikaku s = new Shikaku();
+            s.H_bango = sk.H_bango;
+            s.Kigo = sk.Kigo;
+            s.Bango = sk.Bango;
+            s.EdaBan = sk.EdaBan;
+            s.Name = DateTime.Now.ToString("yyyyMMddHHmmss");
+            return s;
         }
 
         /// <summary>

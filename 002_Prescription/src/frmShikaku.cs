@@ -227,12 +227,7 @@ namespace Prescription
             {
                 using (OnShikaku os = new OnShikaku())
                 {
-                    Shikaku s = new Shikaku();
-                    s.H_bango = sk.H_bango;
-                    s.Kigo = sk.Kigo;
-                    s.Bango = sk.Bango;
-                    s.EdaBan = sk.EdaBan;
-                    s.Name = DateTime.Now.ToString("yyyyMMddHHmmss");
+                    Shikaku s = OnShikaku.PdfTarget(sk);
                     string sFile = bYakureki ? os.CreateYakurekiRequest(s, 1, PDF_KEY, "") : os.CreateKensinRequest(s, PDF_KEY, "");
                     if (StrUty.NotEmpty(sFile) && File.Exists(sFile))
                     {
