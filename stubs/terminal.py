@@ -74,8 +74,7 @@ class Terminal:
             json.dump(self.rx, f, ensure_ascii=False, indent=1)
 
     def insured(self, body):
-        return [text(body, n) for n in ("InsurerNumber", "InsuredCardSymbol",
-                                        "InsuredIdentificationNumber", "InsuredBranchNumber")]
+        return [v for n, v in self.insured_out(body)]
 
     def find(self, pid):
         return next((p for p in self.rx if p["id"] == pid), None)
