@@ -6,7 +6,7 @@ e-prescription service. It is not the service: it watches the request folder, an
 from it. A request it cannot read gets an error answer.
 
     python3 stubs/terminal.py --req REQDIR --res RESDIR [--state DIR] [--consent FILE]
-    python3 stubs/terminal.py --req REQDIR --res RESDIR --state DIR --dispense PRESCRIPTION_ID [--pharmacy NAME]
+    python3 stubs/terminal.py [--state DIR] --dispense PRESCRIPTION_ID [--pharmacy NAME]
 """
 import argparse, base64, json, os, random, re, sys, time
 import xml.etree.ElementTree as ET
@@ -67,6 +67,10 @@ class Terminal:
         self.state = state
         os.makedirs(state, exist_ok=True)
         self.path = os.path.join(state, "prescriptions.json")
+        self.load()
+
+    def load(self):
+        """Reads the kept prescriptions again (dispensings recorded by --dispense meanwhile)."""
         self.rx = json.load(open(self.path, encoding="utf-8")) if os.path.exists(self.path) else []
 
     def save(self):
@@ -110,7 +114,7 @@ class Terminal:
                 if d["code"] in codes:
                     e = ET.SubElement(dup, "Duplicate")
                     for n, v in (("DrugCode", d["code"]), ("DrugName", d["name"]),
-                                 ("PrescriptionDate", p["date"]),
+                                 ("Amount", d.get("amount", "")), ("Unit", d.get("unit", "")), ("PrescriptionDate", p["date"]),
                                  ("MedicalInstitutionName", p["hospname"] if consent else "")):
                         ET.SubElement(e, n).text = v
         return self.insured_out(body) + [("PatientId", field(recs, "11", 1)),
@@ -128,7 +132,8 @@ class Terminal:
              "hosp": hosp, "hospname": field(recs, "1", 4), "insured": self.insured(body),
              "patient": field(recs, "11", 1), "name": field(recs, "11", 2), "date": field(recs, "51", 1),
              "status": "registered", "payload": text(body, "PrescriptionInformation"),
-             "drugs": [{"code": r[5], "name": r[6]} for r in recs.get("201", []) if len(r) > 6]}
+             "drugs": [{"code": r[5], "name": r[6], "amount": r[7] if len(r) > 7 else "", "unit": r[9] if len(r) > 9 else ""}
+                       for r in recs.get("201", []) if len(r) > 6]}
         self.rx.append(p)
         self.save()
         return self.registered(p)
@@ -200,8 +205,6 @@ class Terminal:
         """Dispensing results of this institution's prescriptions: of one (PrescriptionId, with the
         dispensed contents) or of those issued in the period (StartDate..EndDate). Refill
         dispensings (after the first) only with RefillFlag 1; no dispensing yet: an empty type."""
-        if os.path.exists(self.path):   # dispensings recorded by --dispense meanwhile
-            self.rx = json.load(open(self.path, encoding="utf-8"))
         pid = text(body, "PrescriptionId")
         if pid:
             found = [p for p in self.rx if p["id"] == pid and p["hosp"] == hosp]
@@ -282,6 +285,7 @@ class Terminal:
         data = open(req_path, "rb").read()
         enc, hosp, items = "utf-8", "", []
         try:
+            self.load()
             root, enc = decode_xml(data)
             hosp = text(root.find("MessageHeader"), "MedicalInstitutionCode")
             ident = text(root.find("MessageHeader"), "ArbitraryFileIdentifier") or ident[:-4]
@@ -338,8 +342,8 @@ def dispense(state, pid, pharmacy):
 
 def main():
     ap = argparse.ArgumentParser()
-    ap.add_argument("--req", required=True)
-    ap.add_argument("--res", required=True)
+    ap.add_argument("--req", required="--dispense" not in sys.argv)
+    ap.add_argument("--res", required="--dispense" not in sys.argv)
     ap.add_argument("--state", default=os.path.join(os.path.dirname(os.path.abspath(__file__)), "state"))
     ap.add_argument("--consent", default=os.path.join(os.path.dirname(os.path.abspath(__file__)), "consent.json"))
     ap.add_argument("--dispense", metavar="PRESCRIPTION_ID")

@@ -61,6 +61,7 @@ namespace Prescription.Tests
                 var dup = res.Descendants("Duplicate").Single();
                 Assert.Equal("620000001", dup.Element("DrugCode").Value);
                 Assert.Equal("他院クリニック", dup.Element("MedicalInstitutionName").Value);
+                Assert.Equal("3錠", dup.Element("Amount").Value + dup.Element("Unit").Value);
                 // 待って読んだ事前処理の応答は、ChkResSaveなしでは消す
                 Assert.Empty(Directory.GetFiles(Path.Combine(sWork, "res"), "EPSsiDMP01res_*"));
             }
@@ -141,11 +142,12 @@ namespace Prescription.Tests
             };
             using (OnShikaku o = new OnShikaku())
             {
-                ChofukuCheck c1 = o.ReadCheckResultFile(answer("MINE1", "<Duplicate><DrugCode>1</DrugCode><DrugName>A錠</DrugName><PrescriptionDate>20261201</PrescriptionDate></Duplicate>"));
+                ChofukuCheck c1 = o.ReadCheckResultFile(answer("MINE1", "<Duplicate><DrugCode>1</DrugCode><DrugName>A錠</DrugName><Amount>2</Amount><Unit>錠</Unit><PrescriptionDate>20261201</PrescriptionDate></Duplicate>"));
                 Assert.Same(mine, c1);
                 Assert.Equal("重複あり", c1.Result);
                 Assert.Equal("2026/12/13", c1.CheckDate);
                 Assert.Equal("2026/12/01", c1.ChofukuList[0].ShohouDate);
+                Assert.Equal("2錠", c1.ChofukuList[0].Amount + c1.ChofukuList[0].Unit);
 
                 ChofukuCheck c2 = o.ReadCheckResultFile(answer("CMD1", ""));
                 Assert.Equal("重複なし", c2.Result);

@@ -17,14 +17,15 @@ namespace Prescription.Tests
     {
         const string CARD = "<InsurerNumber>138057</InsurerNumber><InsuredCardSymbol>A1</InsuredCardSymbol><InsuredIdentificationNumber>1234567</InsuredIdentificationNumber><InsuredBranchNumber>01</InsuredBranchNumber>";
 
-        static string Face(string sWork, string sStatus = "1")
+        static string Face(string sWork, string sStatus = "1", string sBirth = "19851103")
         {
             string s = "<?xml version=\"1.0\" encoding=\"UTF-8\"?><XmlMsg><MessageHeader><QualificationConfirmationDate>20250401</QualificationConfirmationDate></MessageHeader><MessageBody>"
                 + "<ProcessingResultStatus>" + sStatus + "</ProcessingResultStatus><QualificationValidity>1</QualificationValidity><ResultList><ResultOfQualificationConfirmation>"
                 + "<InsuredCardClassification>01</InsuredCardClassification>" + CARD + "<PersonalFamilyClassification>1</PersonalFamilyClassification>"
-                + "<Name>鈴木　花子</Name><NameKana>スズキ　ハナコ</NameKana><Sex1>2</Sex1><Birthdate>19851103</Birthdate><InsuredCardValidDate>20190401</InsuredCardValidDate>"
+                + "<Name>鈴木　花子</Name><NameKana>スズキ　ハナコ</NameKana><Sex1>2</Sex1><Birthdate>" + sBirth + "</Birthdate><InsuredCardValidDate>20190401</InsuredCardValidDate>"
                 + "<LimitApplicationCertificateRelatedInfo><LimitApplicationCertificateClassification>01</LimitApplicationCertificateClassification><LimitApplicationCertificateClassificationFlag>A01</LimitApplicationCertificateClassificationFlag></LimitApplicationCertificateRelatedInfo>"
-                + "<PublicExpenseResultList><PublicExpenseResult><PublicExpenseClassification>P1</PublicExpenseClassification><ProviderNumber>81136015</ProviderNumber><RecipientNumber>7654321</RecipientNumber></PublicExpenseResult></PublicExpenseResultList>"
+                + "<PublicExpenseResultList><PublicExpenseResult><PublicExpenseClassification>P1</PublicExpenseClassification><ProviderNumber>81136015</ProviderNumber><RecipientNumber>7654321</RecipientNumber></PublicExpenseResult>"
+                + "<PublicExpenseResult><PublicExpenseClassification>P2</PublicExpenseClassification><ProviderNumber>51136018</ProviderNumber><RecipientNumber>1112223</RecipientNumber></PublicExpenseResult></PublicExpenseResultList>"
                 + "<PharmacistsInfoConsFlg>1</PharmacistsInfoConsFlg><SpecificHealthCheckupsInfoConsFlg>0</SpecificHealthCheckupsInfoConsFlg><PrescriptionIssueSelect>2</PrescriptionIssueSelect>"
                 + "</ResultOfQualificationConfirmation></ResultList></MessageBody></XmlMsg>";
             string sFile = Path.Combine(sWork, "face_0001.xml");
@@ -69,8 +70,10 @@ namespace Prescription.Tests
                             HttpListenerContext c = hl.GetContext();
                             string sBody = new StreamReader(c.Request.InputStream, Encoding.UTF8).ReadToEnd();
                             lock (Req) Req.Add(c.Request.Url.PathAndQuery + "\n" + sBody);
+                            // 氏名「*」の検索(保険証・生年月日性別)には「パス*」の応答があればそれを返す
                             string s;
-                            Ans.TryGetValue(c.Request.Url.AbsolutePath, out s);
+                            if (!(sBody.Contains(">*</WholeName>") && Ans.TryGetValue(c.Request.Url.AbsolutePath + "*", out s)))
+                                Ans.TryGetValue(c.Request.Url.AbsolutePath, out s);
                             byte[] b = Encoding.UTF8.GetBytes(s ?? Res("patientlst2res", "01", ""));
                             c.Response.OutputStream.Write(b, 0, b.Length);
                             c.Response.Close();
@@ -180,6 +183,35 @@ namespace Prescription.Tests
                 Assert.Contains("<InsuranceProvider_WholeName type=\"string\">国保</InsuranceProvider_WholeName>", sReg);
                 Assert.Contains("<HealthInsuredPerson_Number type=\"string\">1234567</HealthInsuredPerson_Number>", sReg);
                 Assert.Contains("<PublicInsurer_Number type=\"string\">81136015</PublicInsurer_Number>", sReg);
+                Assert.Contains("<PublicInsurer_Number type=\"string\">51136018</PublicInsurer_Number>", sReg);
+            }
+        }
+
+        [Fact]
+        public void ShikakuFormAdoptsNoPatientFoundByBirthDateAndSexOnly()
+        {
+            using (Orca o = new Orca())
+            {
+                o.Ans["/api/api01rv2/patientlst3v2*"] = Res("patientlst2res", "00", "<Patient_Information type=\"array\">" + Pt("00007", "鈴木　花", "9999999") + "</Patient_Information>");
+                UseOrca(o.Port);
+                foreach (string sBirth in new[] { "19851103", "不明" })
+                {
+                    Shikaku sk = new OnShikaku().ReadFaceFile(Face(Helpers.Work("face6"), "1", sBirth));
+                    using (frmShikaku f = new frmShikaku())
+                    {
+                        f.sk = sk;
+                        f.Show();
+                        Application.DoEvents();
+                        o.Req.Clear();
+                        ((Button)f.Controls.Find("btSearch", true)[0]).PerformClick();
+                        ListView lst = (ListView)f.Controls.Find("lstORCA", true)[0];
+                        // 生年月日が日付でなければ生年月日・性別の検索はしない
+                        Assert.Equal(sBirth == "不明" ? 0 : 1, lst.Items.Count);
+                        Assert.Equal(sBirth == "不明" ? 2 : 3, o.Req.Count);
+                        Assert.Empty(lst.SelectedItems);
+                        Assert.Equal("", sk.PtID);
+                    }
+                }
             }
         }
 

@@ -18,7 +18,7 @@ namespace Prescription.Tests
         static readonly string[] NODATA = { "06123456", "記号B", "5678", "01" };
         static readonly string[] NOCONSENT = { "01999999", "X", "1", "01" };
 
-        readonly string sReq, sRes, sPdf;
+        readonly string sReq, sRes, sPdf, sTerm;
         readonly Process pTerm;
 
         public QueryTests()
@@ -33,7 +33,8 @@ namespace Prescription.Tests
             {
                 sStubs = Path.GetDirectoryName(sStubs);
             }
-            var psi = new ProcessStartInfo("python3", "\"" + Path.Combine(sStubs, "stubs", "terminal.py") + "\" --req \"" + sReq + "\" --res \"" + sRes + "\" --state \"" + Path.Combine(w, "state") + "\"");
+            sTerm = "\"" + Path.Combine(sStubs, "stubs", "terminal.py") + "\" --state \"" + Path.Combine(w, "state") + "\"";
+            var psi = new ProcessStartInfo("python3", sTerm + " --req \"" + sReq + "\" --res \"" + sRes + "\"");
             psi.UseShellExecute = false;
             pTerm = Process.Start(psi);
         }
@@ -77,6 +78,11 @@ namespace Prescription.Tests
             Assert.Equal(0, Helpers.Run(out sOut, "/dosing", "D1", sID));
             Assert.Contains("<PrescriptionId>" + sID + "</PrescriptionId>", Kept("EPSsiDRR01", "D1"));
             Assert.Equal(ErrCode.GET_CZI_ERR & 0xFF, Helpers.Run(out sOut, "/dosing", "D2", "99999999999999999999"));
+            // 薬局の調剤(代替の--dispense)は、その後の別の登録でも残り、復号して返る
+            Process.Start(new ProcessStartInfo("python3", sTerm + " --dispense " + sID) { UseShellExecute = false }).WaitForExit();
+            Assert.Equal(0, Helpers.Run(out sOut, "/regist", "R2", Helpers.Data("b.csv"), "1"));
+            Assert.Equal(0, Helpers.Run(out sOut, "/dosing", "D3", sID, "1"));
+            Assert.Contains("<DispensingInformation>1,1,1312345678,13,テスト医院", Kept("EPSsiDRR01", "D3"));
         }
 
         [Fact]

@@ -276,6 +276,8 @@ namespace Prescription
                 drug.DrugName = StrUty.GetValue(dup.Element("DrugName"));
                 drug.ShohouDate = StrUty.GetDateValue(StrUty.GetValue(dup.Element("PrescriptionDate")));
                 drug.Kikan = StrUty.GetValue(dup.Element("MedicalInstitutionName"));
+                drug.Amount = StrUty.GetValue(dup.Element("Amount"));
+                drug.Unit = StrUty.GetValue(dup.Element("Unit"));
                 cfc.ChofukuList.Add(drug);
             }
             if (!IsResultOK(res))
@@ -299,7 +301,7 @@ namespace Prescription
         }
         #endregion
 
-        #region 処方箋登録・変更・取消・控え (issue 4)
+        #region 処方箋登録・変更・取消・控え
         private const string STATUS_REGIST = "登録済";
         private const string STATUS_CHANGE = "変更済";
         private const string STATUS_CANCEL = "取消済";
@@ -541,7 +543,7 @@ namespace Prescription
         }
         #endregion
 
-        #region 調剤結果・処方箋ID検索・薬歴・健診・同意 (issue 5)
+        #region 調剤結果・処方箋ID検索・薬歴・健診・同意
         // 処理結果コード：該当データなし・閲覧同意なし(薬剤情報・特定健診情報PDF)
         private const string RES_NOTHING = "OQSW0001";
         private const string RES_NOCONSENT = "OQSW0002";
@@ -680,7 +682,7 @@ namespace Prescription
         }
         #endregion
 
-        #region 署名付き登録・変更・認証 (issue 6)
+        #region 署名付き登録・変更・認証
         /// <summary>
         /// 処方箋登録(署名あり)
         /// </summary>
@@ -879,7 +881,7 @@ namespace Prescription
         }
         #endregion
 
-        #region 顔認証資格確認結果・ORCA処方 (issue 7)
+        #region 顔認証資格確認結果・ORCA処方
         /// <summary>
         /// 顔認証資格確認結果(XML)を資格情報に変換(ORCA連携時は患者番号を検索、設定により薬剤情報PDFを取得)
         /// </summary>
@@ -1008,7 +1010,9 @@ namespace Prescription
                 string sData = StrUty.GetValue(xDoc.Descendants("Csv_Data"));
                 if (sApi.Trim('0') != "" || sData == "")
                 {
-                    ErrCode.SetErr(ErrCode.SYOHOUCSV_ERR, "ORCA:" + sApi + " " + StrUty.GetValue(xDoc.Descendants("Api_Result_Message")));
+                    string sMes = "ORCA:" + sApi + " " + StrUty.GetValue(xDoc.Descendants("Api_Result_Message"));
+                    ErrorLog.Write("[ORCA処方データ読込]：処方データがありません[" + sFileName + "] " + sMes, null, false);
+                    ErrCode.SetErr(ErrCode.SYOHOUCSV_ERR, sMes);
                     return null;
                 }
                 // UTF-8で読めなければShift_JIS

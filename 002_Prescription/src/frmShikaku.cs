@@ -102,7 +102,8 @@ namespace Prescription
                     }
                     // 保険証・氏名で見つからない時のみ新規登録可
                     btRegist.Enabled = (list.Count == 0);
-                    if (list.Count == 0)
+                    // 生年月日が日付でない時は性別だけの検索になるため行わない
+                    if (list.Count == 0 && StrUty.IsDate(sk.Birth))
                     {
                         sHow = "生年月日・性別";
                         list = oc.GetPatient(sBirth, sk.Sex);
@@ -125,7 +126,8 @@ namespace Prescription
                 else
                 {
                     lbMsg.Text = sHow + "で" + list.Count + "件見つかりました";
-                    if (list.Count == 1) lstORCA.Items[0].Selected = true;
+                    // 生年月日・性別だけで見つかった患者は別人のことがあるため自動選択しない
+                    if (list.Count == 1 && !btRegist.Enabled) lstORCA.Items[0].Selected = true;
                 }
             }
             catch (Exception ex)
