@@ -91,6 +91,17 @@ namespace Prescription.Tests
             Helpers.NewSetting(m => { m.UseORCA = true; m.Host = "http://127.0.0.1"; m.Port = iPort.ToString(); m.User = "ormaster"; m.Pass = "ormaster"; });
         }
 
+        /// <summary>資格情報を表示したfrmShikakuで検索を押す</summary>
+        static frmShikaku Search(Shikaku sk)
+        {
+            frmShikaku f = new frmShikaku();
+            f.sk = sk;
+            f.Show();
+            Application.DoEvents();
+            ((Button)f.Controls.Find("btSearch", true)[0]).PerformClick();
+            return f;
+        }
+
         [Fact]
         public void FaceFileGivesValidityLimitKouhiAndConsents()
         {
@@ -166,12 +177,8 @@ namespace Prescription.Tests
                 o.Ans["/api/orca12/patientmodv2"] = Res("patientmodres", "00", "");
                 UseOrca(o.Port);
                 Shikaku sk = new OnShikaku().ReadFaceFile(Face(Helpers.Work("face5")));
-                using (frmShikaku f = new frmShikaku())
+                using (frmShikaku f = Search(sk))
                 {
-                    f.sk = sk;
-                    f.Show();
-                    Application.DoEvents();
-                    ((Button)f.Controls.Find("btSearch", true)[0]).PerformClick();
                     Assert.Contains("見つかりませんでした", f.Controls.Find("lbMsg", true)[0].Text);
                     ((Button)f.Controls.Find("btRegist", true)[0]).PerformClick();
                     Assert.StartsWith("ORCAに登録しました", f.Controls.Find("lbMsg", true)[0].Text);
@@ -197,17 +204,13 @@ namespace Prescription.Tests
                 foreach (string sBirth in new[] { "19851103", "不明" })
                 {
                     Shikaku sk = new OnShikaku().ReadFaceFile(Face(Helpers.Work("face6"), "1", sBirth));
-                    using (frmShikaku f = new frmShikaku())
+                    o.Req.Clear();
+                    using (frmShikaku f = Search(sk))
                     {
-                        f.sk = sk;
-                        f.Show();
-                        Application.DoEvents();
-                        o.Req.Clear();
-                        ((Button)f.Controls.Find("btSearch", true)[0]).PerformClick();
                         ListView lst = (ListView)f.Controls.Find("lstORCA", true)[0];
                         // 生年月日が日付でなければ生年月日・性別の検索はしない
                         Assert.Equal(sBirth == "不明" ? 0 : 1, lst.Items.Count);
-                        Assert.Equal(sBirth == "不明" ? 2 : 3, o.Req.Count);
+                        Assert.Equal(sBirth == "不明" ? 2 : 3, o.Req.FindAll(r => r.StartsWith("/api/api01rv2/patientlst3v2")).Count);
                         Assert.Empty(lst.SelectedItems);
                         Assert.Equal("", sk.PtID);
                     }
