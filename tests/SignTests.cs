@@ -80,14 +80,16 @@ namespace Prescription.Tests
                 xs.SetPinCash(true, "1234");
                 xs.SetPinCash(true, "9999");            // 保持中は置き換えない
                 Assert.Equal("1234", xs.CheckPinCash(true, 8m));
-                Assert.Equal("", xs.CheckPinCash(true, 0.9m));  // 時間は切り捨て(0時間)
                 Assert.Equal("", xs.CheckPinCash(false, 8m));   // 使わない設定なら返さない
 
-                // 別のカード(証明書が違う)なら返さない
+                // 別のカード(証明書が違う)なら返さず、そのカードで入力したPINを保持し直す
                 Environment.SetEnvironmentVariable("SIGNSTUB_CARD", "other");
                 try
                 {
                     Assert.Equal("", xs.CheckPinCash(true, 8m));
+                    xs.SetPinCash(true, "5678");
+                    Assert.Equal("5678", xs.CheckPinCash(true, 8m));
+                    Assert.Equal("", xs.CheckPinCash(true, 0.9m));  // 時間は切り捨て(0時間)
                 }
                 finally
                 {
@@ -190,6 +192,10 @@ namespace Prescription.Tests
 
                 Assert.Equal(0, Helpers.Run(out _, "/shomei", "C1", Helpers.Data("b.csv"), "1234", "1", "1", ids[0]));
                 Assert.Matches("\"id\": \"" + ids[0] + "\"[^}]*\"status\": \"changed\"", Kept(sWork));
+
+                // 1枚目のCSVなしでIDだけ指定すると、その処方箋を取り消す
+                Assert.Equal(0, Helpers.Run(out _, "/syomei_multi", "M2", "1234", "", ids[1], Helpers.Data("a.csv"), "", "", "1"));
+                Assert.Matches("\"id\": \"" + ids[1] + "\"[^}]*\"status\": \"cancelled\"", Kept(sWork));
             }
         }
 

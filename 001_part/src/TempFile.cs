@@ -16,16 +16,16 @@ namespace 電子処方箋環境チェック
                 // file, so nothing is deleted.
                 if (System.IO.File.Exists(sMotoFile))
                 {
-                    // The copy keeps only the source file name, so two sources with the same name
-                    // in different folders map to the same temp path.
-                    this.path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetFileName(sMotoFile));
-                    // Overwrite is on, so a file already at that temp path is replaced rather than
-                    // causing a failure.
+                    // Each copy gets a new empty temp file of its own, so no other copy or file is
+                    // overwritten or later deleted; overwrite is on to fill that empty file.
+                    this.path = System.IO.Path.GetTempFileName();
                     System.IO.File.Copy(sMotoFile, this.path, true);
                 }
             }
             catch (System.Exception ex)
             {
+                // The temp file made for a copy that failed is removed, as no caller disposes it.
+                this.Dispose();
                 // Only the message is carried over, so the caller gets a plain Exception without
                 // the original type or stack.
                 throw new System.Exception(ex.Message);

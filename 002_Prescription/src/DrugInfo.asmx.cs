@@ -69,17 +69,16 @@ namespace Prescription {
             sqlAdapt2 = new System.Data.SqlClient.SqlDataAdapter(sSQL, "server=(local);uid=sa;pwd=<password>;database=Prescription");
             sqlAdapt2.SelectCommand.Parameters.AddWithValue("@DrugName", sDrugName1 ?? string.Empty);
             sqlAdapt2.Fill(dstDrugIDData1);
-            // Rows[0] throws when no drug has this name; when several share it, the first row
-            // returned gives the ID.
-            DrugID1 = Convert.ToInt32(dstDrugIDData1.Tables[0].Rows[0]["DrugID"]);
+            // An unknown name gives the ID -1, which no interaction row holds, so the result is an
+            // empty table; when several share the name, the first row returned gives the ID.
+            DrugID1 = dstDrugIDData1.Tables[0].Rows.Count > 0 ? Convert.ToInt32(dstDrugIDData1.Tables[0].Rows[0]["DrugID"]) : -1;
 
             sSQL = "Select DrugID, DrugName From tblDrugs WHERE DrugName=@DrugName";
             sqlAdapt3 = new System.Data.SqlClient.SqlDataAdapter(sSQL, "server=(local);uid=sa;pwd=<password>;database=Prescription");
             sqlAdapt3.SelectCommand.Parameters.AddWithValue("@DrugName", sDrugName2 ?? string.Empty);
             sqlAdapt3.Fill(dstDrugIDData2);
-            // Same rule as the first drug: an unknown name throws here before any interaction
-            // lookup runs.
-            DrugID2 = Convert.ToInt32(dstDrugIDData2.Tables[0].Rows[0]["DrugID"]);
+            // Same rule as the first drug.
+            DrugID2 = dstDrugIDData2.Tables[0].Rows.Count > 0 ? Convert.ToInt32(dstDrugIDData2.Tables[0].Rows[0]["DrugID"]) : -1;
 
             //Get interaction data
             sSQL = "Select * From tblInteractions WHERE DrugID1='" + DrugID1 + "' AND DrugID2='" + DrugID2 + "' ORDER BY DrugID1";

@@ -163,6 +163,9 @@ namespace Prescription {
                     case ErrCode.CANCEL_ERR:
                         rtn = "登録済み処方箋の取消処理でエラーが発生しました";
                         break;
+                    case ErrCode.CANCEL_UNDO_ERR:
+                        rtn = "取消の取消し処理でエラーが発生しました";
+                        break;
                     case ErrCode.CHANGE_ERR:
                         rtn = "登録済み処方箋の更新処理でエラーが発生しました";
                         break;
@@ -202,8 +205,8 @@ namespace Prescription {
                     case ErrCode.DOUI_ERR:
                         rtn = "同意情報取得処理でエラーが発生しました";
                         break;
-                    // Any code not listed, including UN_KNOWN (-1) and CANCEL_UNDO_ERR (-5010),
-                    // falls through to the generic text.
+                    // Any code not listed, including UN_KNOWN (-1), falls through to the generic
+                    // text.
                     default:
                         rtn = "不明なエラーが発生しました";
                         break;

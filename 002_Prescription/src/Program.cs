@@ -797,6 +797,8 @@ namespace Prescription
                         exeRtn = ErrCode.SetErr(-2200);
                         return;
                     }
+                    set.appSettings.ChkKensho = bFlg;
+                    set.Save();
                     using (OnShikaku o = new OnShikaku())
                     {
                         //処方ファイルを処方データに変換
@@ -1130,6 +1132,14 @@ namespace Prescription
                             string sErr = "指定されたCSVファイルが見つかりません[" + sCSV1 + "]";
                             ErrorLog.Write("[複数処方登録(署名あり)]：" + sErr, null);
                             exeRtn = ErrCode.SetErr(-2100, sErr);
+                        }
+                    }
+                    //処方変更時に1枚目の処方ファイルが無い場合、処方箋IDを使用して処方を削除する
+                    else if (StrUty.NotEmpty(sID1))
+                    {
+                        if (!o.CreateSakujoRequest(sID1, "CSTR"))
+                        {
+                            exeRtn = ErrCode.SetErr(-5000);
                         }
                     }
 

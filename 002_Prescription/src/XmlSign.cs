@@ -1223,6 +1223,11 @@ namespace Prescription
 
                     rtn = VerifyPrescriptionXML(inputXml, inputXml.Length, ref verifySignatureStatusPrescription, failureReasonsPrescription, ref failureReasonsPrescriptionSize, signerCertPrescription, ref signerCertPrescriptionSize, hcRolesPrescription, ref hcRolesPrescriptionSize, certPoliciesPrescription, ref certPoliciesPrescriptionSize, serialNumberPrescription, ref serialNumberPrescriptionSize, ref detailError);
                 }
+                // 検証処理が完了しても署名が有効(1)でなければ検証失敗
+                if (rtn == 0 && verifySignatureStatusPrescription != 1)
+                {
+                    rtn = (int)MDIS_ERRCODE.CXSJ_ERROR_VERIFY_PRESCRIPTION_SIGN_FAILED;
+                }
                 if (rtn == 0)
                 {
 
@@ -1467,8 +1472,8 @@ namespace Prescription
             try
             {
 
-                // Any exception inside this inner block is swallowed, so the method then returns
-                // false without logging.
+                // Any exception inside this inner block is passed on to the outer catch, which
+                // logs it and returns false.
                 try
                 {
 
@@ -1499,6 +1504,7 @@ namespace Prescription
                 }
                 catch
                 {
+                    throw;
                 }
 
             }
@@ -1635,6 +1641,12 @@ namespace Prescription
                 {
                     sPin = Program.workPIN;
                 }
+                else
+                {
+                    // Another card or a passed window: the held PIN no longer counts, so the next
+                    // SetPinCash stores the PIN now entered and starts a new window.
+                    Program.workPinCash = false;
+                }
                 // The current certificate's hash is always recorded. A later SetPinCash then
                 // stores its PIN against this card, so the check must run before the store.
                 Program.workCert = sMD5;
@@ -1658,8 +1670,8 @@ namespace Prescription
                 }
                 else
                 {
-                    // An existing cached PIN is never replaced. The window counts from the first
-                    // store, and a new PIN takes effect only after clearing with an empty value.
+                    // A held PIN is not replaced, so the window counts from the first store. A
+                    // CheckPinCash that finds no valid PIN releases it for the new one.
                     if (!Program.workPinCash)
                     {
                         Program.workPIN = sPin;

@@ -601,17 +601,21 @@ namespace Prescription {
 			try {
 				string sFilename = Path.GetFileName(sFilePath);
 				if(CheckExt(sFilename, ".csv")) {
+					CSVChcek?.Dispose();
 					CSVChcek = new WriteTrace("重複チェック処理[" + sFilename + "]");
 					//フォーム表示
 					ShowBalloon(sFilename, BAL_CSV);
-					this.ReadCSV(sFilePath);
-					FileBackup(sFilePath, BAK_CSV);
+					if(this.ReadCSV(sFilePath)) {
+						FileBackup(sFilePath, BAK_CSV);
+					}
 				} else if(CheckExt(sFilename, ".xml")) {
+					CSVChcek?.Dispose();
 					CSVChcek = new WriteTrace("重複チェック処理[" + sFilename + "]");
 					//フォーム表示
 					ShowBalloon(sFilename, BAL_CSV);
-					this.ReadXMLCSV(sFilePath);
-					FileBackup(sFilePath, BAK_CSV);
+					if(this.ReadXMLCSV(sFilePath)) {
+						FileBackup(sFilePath, BAK_CSV);
+					}
 				}
 			} catch(Exception ex) {
 				// Only the message is rethrown. The caller logs it: the watcher handler or the
@@ -667,7 +671,7 @@ namespace Prescription {
 		/// ファイル取込み処理　Wacher用
 		/// </summary>
 		/// <param name="sFileName"></param>
-		private void ReadCSV(string sFileName) {
+		private bool ReadCSV(string sFileName) {
 			try {
 				//OnShikaku クラス作成
 				using(OnShikaku os = new OnShikaku()) {
@@ -686,12 +690,14 @@ namespace Prescription {
 							SetEvent("重複チェック要求作成");
 						}
 					}
+					return cfc != null;
 				}
 			} catch(Exception ex) {
 				ErrorLog.Write(ex.Message);
+				return false;
 			}
 		}
-		private void ReadXMLCSV(string sFileName) {
+		private bool ReadXMLCSV(string sFileName) {
 			try {
 				//OnShikaku クラス作成
 				using(OnShikaku os = new OnShikaku()) {
@@ -707,9 +713,11 @@ namespace Prescription {
 							SetEvent("重複チェック要求作成");
 						}
 					}
+					return cfc != null;
 				}
 			} catch(Exception ex) {
 				ErrorLog.Write(ex.Message);
+				return false;
 			}
 		}
 		/// <summary>
@@ -747,7 +755,7 @@ namespace Prescription {
 						//リスト再描画
 						RedrawShohouList();
 						//自動呼び出し機能 自動表示
-						if(sd.appSettings.ChkChofuku) {
+						if(sd.appSettings.ChkTouroku) {
 							this.bAutoShoFlg = true;
 							this.timer2.Start();
 						}
@@ -840,8 +848,8 @@ namespace Prescription {
 					string sBakFile = Path.Combine(sBakDir, Path.GetFileName(sFilePath));
 					File.Copy(sFilePath, sBakFile, true);
 				}
-				// FileBackup runs even when the Read method failed, because those methods log the
-				// error and return. A file that cannot be read is still backed up and removed.
+				// A prescription file that could not be read is not passed here, so it stays for the
+				// next scan; the other Read methods log their error and the file is still removed.
 				string sTemp = Path.Combine(Path.GetTempPath(), Path.GetFileName(sFilePath));
 				if(File.Exists(sTemp)) {
 					File.Delete(sTemp);
@@ -876,8 +884,8 @@ namespace Prescription {
 		/// </summary>
 		private void timer2_Tick(object sender, EventArgs e) {
 			// ReadCheck and ReadResult set these flags. The tick keeps polling every 500 ms until
-			// the list has a row. Only one flag is handled per start, and the timer is then
-			// stopped, so a second flag that is set waits for the next Start.
+			// the list has a row. Only one flag is handled per tick, and the timer is stopped
+			// while its dialog is open; a second flag that is set starts it again afterwards.
 			if(this.bAutoChkFlg && this.lstCheck.Items.Count > 0) {
 				this.bAutoChkFlg = false;
 				Program.TopFlg = true;
@@ -893,14 +901,15 @@ namespace Prescription {
 				this.bAutoShoFlg = false;
 				Program.TopFlg = true;
 				this.timer2.Stop();
-				// The dialog opens only when ChkTouroku is on, although ReadResult sets the flag
-				// according to ChkChofuku.
 				if(sd.appSettings.ChkTouroku) {
 					this.tabControl1.SelectTab(this.tabShohou);
 					//一番上の処方データを結果画面 必要なら自動登録
 					lstShohou.Items[0].Selected = true;
 					lstShohou_MouseDoubleClick(null, null);
 				}
+			}
+			if(this.bAutoChkFlg || this.bAutoShoFlg) {
+				this.timer2.Start();
 			}
 		}
 	}

@@ -341,7 +341,7 @@ namespace Prescription
             // 
             this.btSSLFile.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right)));
             this.btSSLFile.BackColor = System.Drawing.SystemColors.Control;
-            this.btSSLFile.Location = new System.Drawing.Point(653, 26);
+            this.btSSLFile.Location = new System.Drawing.Point(399, 26);
             this.btSSLFile.Margin = new System.Windows.Forms.Padding(4, 6, 4, 6);
             this.btSSLFile.Name = "btSSLFile";
             this.btSSLFile.Size = new System.Drawing.Size(50, 32);
@@ -366,7 +366,7 @@ namespace Prescription
             this.txPKCS12.Location = new System.Drawing.Point(5, 30);
             this.txPKCS12.Margin = new System.Windows.Forms.Padding(3, 2, 3, 2);
             this.txPKCS12.Name = "txPKCS12";
-            this.txPKCS12.Size = new System.Drawing.Size(442, 24);
+            this.txPKCS12.Size = new System.Drawing.Size(389, 24);
             this.txPKCS12.TabIndex = 0;
             this.txPKCS12.Tag = "SSL証明書ファイル";
             // 

@@ -373,10 +373,16 @@ namespace Prescription
                 sd.appSettings.ShomeiName = "";
             }
 
-            // The text was written from an int in ReadSetting; InputCheck runs int.TryParse on it
-            // only while pnlIO is visible.
-            sd.appSettings.AdapterPort = int.Parse(txAdapterPort.Text);
-            sd.appSettings.ServicePort = int.Parse(txServicePort.Text);
+            // InputCheck checks the ports only while pnlIO is visible; text that is not a number
+            // (left from a module whose panel is now hidden) keeps the saved port.
+            if (int.TryParse(txAdapterPort.Text, out int iAdapterPort))
+            {
+                sd.appSettings.AdapterPort = iAdapterPort;
+            }
+            if (int.TryParse(txServicePort.Text, out int iServicePort))
+            {
+                sd.appSettings.ServicePort = iServicePort;
+            }
 
             sd.appSettings.ChkBackup = chkBackup.Checked;
             sd.appSettings.BackupDir = txBackup.Text;

@@ -166,6 +166,7 @@ int VerifyPrescriptionXML(const unsigned char *inputXml, int inputXmlSize, int *
     switch (v) {
     case 0: r = 0; break;
     case 1: r = CXSJ_ERROR_VERIFY_PRESCRIPTION_SIGN_NO_SIGNATURE; break;
+    case 3: r = 0; break;   /* 検証は完了する: 署名者が信頼できないことは状態(0:無効)で返す */
     case 4: r = CXSJ_ERROR_VERIFY_PRESCRIPTION_SIGN_INVALID_XADES_FORM; break;
     default: r = CXSJ_ERROR_VERIFY_PRESCRIPTION_SIGN_FAILED; break;
     }
