@@ -734,7 +734,7 @@ namespace Prescription
 
             string signerCert = null;
             int signerCertSize = 0;
-            byte[] serialized = new byte[signerCertSize];
+            byte[] signerCertBuffer = new byte[signerCertSize];
             int rtn = 0;
 
             try
@@ -745,16 +745,16 @@ namespace Prescription
                 if (rtn >= 0)
                 {
                     signerCertSize = rtn;
-                    serialized = new byte[signerCertSize];
+                    signerCertBuffer = new byte[signerCertSize];
                     // The second call fills a buffer of exactly the probed size. A negative return
                     // is still an error.
-                    rtn = iodscmHpkiGetSignerCert(0, serialized, signerCertSize);
+                    rtn = iodscmHpkiGetSignerCert(0, signerCertBuffer, signerCertSize);
                 }
                 if (rtn >= 0)
                 {
                     // The certificate bytes are decoded as UTF-8 text over the probed size. A size
                     // of 0 gives an empty string, not null.
-                    signerCert = System.Text.Encoding.UTF8.GetString(serialized, 0, signerCertSize);
+                    signerCert = System.Text.Encoding.UTF8.GetString(signerCertBuffer, 0, signerCertSize);
                 }
                 else
                 {
@@ -769,7 +769,7 @@ namespace Prescription
             }
             finally
             {
-                serialized = null;
+                signerCertBuffer = null;
                 GC.Collect();
             }
 
