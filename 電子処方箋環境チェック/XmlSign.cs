@@ -201,21 +201,21 @@ namespace 電子処方箋環境チェック
         /// </summary>
         public string GetCertData()
         {
-            string strRetPath = null;
+            string strCertData = null;
 
             this.sErrMes = "";
 
             try
             {
-                 strRetPath = iodGetCertData();
+                 strCertData = iodGetCertData();
             }
             catch (Exception ex)
             {
                 this.sErrMes = ex.Message;
-                strRetPath = null;
+                strCertData = null;
             }
 
-            return strRetPath;
+            return strCertData;
         }
 
         /// <summary>
@@ -307,7 +307,7 @@ namespace 電子処方箋環境チェック
         /// </summary>
         private string iodGetCertData()
         {
-            string strRetPath = null;
+            string strCertData = null;
             int iRetCode = 0;
             int iCertLen = 0;
             // Zero-length start so the decode below has a valid array even before the size is
@@ -333,7 +333,7 @@ namespace 電子処方箋環境チェック
                 {
                     // The certificate bytes are read as UTF-8 text, so the result only makes sense
                     // when the native data is textual.
-                    strRetPath = System.Text.Encoding.UTF8.GetString(bCertBuffer, 0, iCertLen);
+                    strCertData = System.Text.Encoding.UTF8.GetString(bCertBuffer, 0, iCertLen);
                 }
                 else
                 {
@@ -345,7 +345,7 @@ namespace 電子処方箋環境チェック
                 // The message reuses the last native code. If the exception came before any call
                 // returned, that is 0 and the text reads as success.
                 this.sErrMes = string.Format("署名者証明書の取得に失敗しました：エラーコード[{0}]\r\n[{1}]", iRetCode, iodGetErrMes(iRetCode));
-                strRetPath = null;
+                strCertData = null;
             }
             finally
             {
@@ -355,7 +355,7 @@ namespace 電子処方箋環境チェック
                 GC.Collect();
             }
 
-            return strRetPath;
+            return strCertData;
         }
 
         /// <summary>
