@@ -528,9 +528,7 @@ namespace 電子処方箋環境チェック
             {
             }
 
-            string sPass = sb.ToString();
-
-            return sPass;
+            return sb.ToString();
         }
     }
 }
