@@ -221,7 +221,7 @@ namespace Prescription
                             //薬剤服用歴照会
                             if (cmds.Length < 7)
                             {
-                                return ErrCode.SetErr(-100);
+                                return ErrCode.SetErr(ErrCode.PARAM_ERR);
                             }
                             // The history view type sent on is 3 when flag 7 is "1" and 1
                             // otherwise. The view flag becomes 1 or 0.
@@ -236,7 +236,7 @@ namespace Prescription
                             //健診結果照会
                             if (cmds.Length < 7)
                             {
-                                return ErrCode.SetErr(-100);
+                                return ErrCode.SetErr(ErrCode.PARAM_ERR);
                             }
                             int iView2 = GetParamFlg(cmds, 7) ? 1 : 0;
                             string sKbn2 = GetParamValue(cmds, 8);
@@ -250,7 +250,7 @@ namespace Prescription
                             // judged by StrUty.IsDate.
                             if (cmds.Length < 8)
                             {
-                                return ErrCode.SetErr(-100);
+                                return ErrCode.SetErr(ErrCode.PARAM_ERR);
                             }
                             string sXFrom = GetParamValue(cmds, 7);
                             string sXTo = GetParamValue(cmds, 8);
@@ -260,11 +260,11 @@ namespace Prescription
                             // can tell which one was bad.
                             if (!StrUty.IsDate(sXFrom))
                             {
-                                return ErrCode.SetErr(-11010);
+                                return ErrCode.SetErr(ErrCode.PREID_FROM_ERR);
                             }
                             if (!StrUty.IsDate(sXTo))
                             {
-                                return ErrCode.SetErr(-11020);
+                                return ErrCode.SetErr(ErrCode.PREID_TO_ERR);
                             }
                             //処方箋ID検索
                             ShohouSearch(sKey, cmds[3], cmds[4], cmds[5], cmds[6], sXFrom, sXTo);
@@ -279,7 +279,7 @@ namespace Prescription
 
                             if (StrUty.IsEmpty(cmd3) && StrUty.IsEmpty(cmd4))
                             {
-                                exeRtn = ErrCode.SetErr(-100, "CSVファイル名を指定して下さい");
+                                exeRtn = ErrCode.SetErr(ErrCode.PARAM_ERR, "CSVファイル名を指定して下さい");
                                 break;
                             }
                             CheckMulti(sKey, cmd3, cmd4, bFlg, bFlg2, bFlg3);
@@ -293,7 +293,7 @@ namespace Prescription
 
                             if (StrUty.IsEmpty(cmd3) && StrUty.IsEmpty(cmd4))
                             {
-                                exeRtn = ErrCode.SetErr(-100, "CSVファイル名を指定して下さい");
+                                exeRtn = ErrCode.SetErr(ErrCode.PARAM_ERR, "CSVファイル名を指定して下さい");
                                 break;
                             }
                             CheckMulti(sKey, cmd3, cmd4, bFlg, bFlg2, true);
@@ -318,7 +318,7 @@ namespace Prescription
                             // is sent and the call ends with -100.
                             if (StrUty.IsEmpty(cmd3) && StrUty.IsEmpty(cmd5))
                             {
-                                exeRtn = ErrCode.SetErr(-100, "CSVファイル名を指定して下さい");
+                                exeRtn = ErrCode.SetErr(ErrCode.PARAM_ERR, "CSVファイル名を指定して下さい");
                             }
                             else
                             {
@@ -351,7 +351,7 @@ namespace Prescription
 
                             if (StrUty.IsEmpty(cmd3) && StrUty.IsEmpty(cmd5))
                             {
-                                exeRtn = ErrCode.SetErr(-100, "CSVファイル名を指定して下さい");
+                                exeRtn = ErrCode.SetErr(ErrCode.PARAM_ERR, "CSVファイル名を指定して下さい");
                                 break;
                             }
                             sPreID1 = "";
@@ -380,7 +380,7 @@ namespace Prescription
                             // cancel.
                             if (StrUty.IsEmpty(cmd7) && StrUty.IsEmpty(cmd6))
                             {
-                                exeRtn = ErrCode.SetErr(-100, "処方箋IDを指定して下さい");
+                                exeRtn = ErrCode.SetErr(ErrCode.PARAM_ERR, "処方箋IDを指定して下さい");
                                 break;
                             }
 
@@ -391,7 +391,7 @@ namespace Prescription
                             //同意情報取得
                             if (cmds.Length < 9)
                             {
-                                return ErrCode.SetErr(-100);
+                                return ErrCode.SetErr(ErrCode.PARAM_ERR);
                             }
 
                             GetDoui(sKey, cmds[3], cmds[4], cmds[5], cmds[6], cmds[7], cmds[8]);
@@ -412,7 +412,7 @@ namespace Prescription
                             break;
 
                         default:
-                            exeRtn = ErrCode.SetErr(-100);
+                            exeRtn = ErrCode.SetErr(ErrCode.PARAM_ERR);
                             break;
                     }
                     // Whatever the command left in workConsoleRtn is written to standard output
@@ -423,7 +423,7 @@ namespace Prescription
                 }
 
                 Console.WriteLine(workConsoleRtn);
-                return ErrCode.SetErr(-100);
+                return ErrCode.SetErr(ErrCode.PARAM_ERR);
             }
             else
             {
@@ -524,13 +524,13 @@ namespace Prescription
                 else
                 {
                     ErrorLog.Write("[重複チェック]：指定されたCSVファイルが見つかりません", null);
-                    ErrCode.SetErr(-2100);
+                    ErrCode.SetErr(ErrCode.CSVFILE_NOT_FOUND);
                 }
             }
             catch (Exception ex)
             {
                 ErrorLog.Write("[重複チェック]：エラー", ex);
-                ErrCode.SetErr(-1500, ex);
+                ErrCode.SetErr(ErrCode.CHECK_ERR, ex);
             }
         }
 
@@ -586,7 +586,7 @@ namespace Prescription
                     {
                         TraceLog.Write("[処方登録(署名あり)]：使用する署名モジュールが選択されていません");
                         ErrorLog.Write("[処方登録(署名あり)]：使用する署名モジュールが選択されていません", null);
-                        exeRtn = ErrCode.SetErr(-2200);
+                        exeRtn = ErrCode.SetErr(ErrCode.SIGN_NOT_SELECT);
                         return;
                     }
                     // The required-field flag is written to the saved settings before the request,
@@ -623,13 +623,13 @@ namespace Prescription
                 {
                     TraceLog.Write("[処方登録(署名あり)]：指定されたCSVファイルが見つかりません");
                     ErrorLog.Write("[処方登録(署名あり)]：指定されたCSVファイルが見つかりません", null);
-                    exeRtn = ErrCode.SetErr(-2100);
+                    exeRtn = ErrCode.SetErr(ErrCode.CSVFILE_NOT_FOUND);
                 }
             }
             catch (Exception ex)
             {
                 ErrorLog.Write("[処方登録(署名あり)]：エラー", ex);
-                exeRtn = ErrCode.SetErr(-2000, ex);
+                exeRtn = ErrCode.SetErr(ErrCode.ADD_SYOHOU_ERR, ex);
             }
         }
 
@@ -661,13 +661,13 @@ namespace Prescription
                 else
                 {
                     ErrorLog.Write("[処方登録(署名なし)]：指定されたCSVファイルが見つかりません", null);
-                    exeRtn = ErrCode.SetErr(-2100);
+                    exeRtn = ErrCode.SetErr(ErrCode.CSVFILE_NOT_FOUND);
                 }
             }
             catch (Exception ex)
             {
                 ErrorLog.Write("[処方登録(署名なし)]：エラー", ex);
-                exeRtn = ErrCode.SetErr(-2000, ex);
+                exeRtn = ErrCode.SetErr(ErrCode.ADD_SYOHOU_ERR, ex);
             }
         }
 
@@ -685,14 +685,14 @@ namespace Prescription
                     //sShohouIDで返却される場合
                     if (!o.CreateHikaeRequest(sShohouID, sKey, bFlg, false))
                     {
-                        exeRtn = ErrCode.SetErr(-3000);
+                        exeRtn = ErrCode.SetErr(ErrCode.GET_HIKAE_ERR);
                     }
                 }
             }
             catch (Exception ex)
             {
                 ErrorLog.Write("[処方箋控え取得]：エラー", ex);
-                exeRtn = ErrCode.SetErr(-3000, ex);
+                exeRtn = ErrCode.SetErr(ErrCode.GET_HIKAE_ERR, ex);
             }
         }
 
@@ -710,14 +710,14 @@ namespace Prescription
                     //sShohouIDで返却される場合
                     if (!o.CreateChozaiRequest("", sShohouID, "", sKey, bDecode, bRefill))
                     {
-                        exeRtn = ErrCode.SetErr(-4000);
+                        exeRtn = ErrCode.SetErr(ErrCode.GET_CZI_ERR);
                     }
                 }
             }
             catch (Exception ex)
             {
                 ErrorLog.Write("[調剤結果取得]：エラー", ex);
-                exeRtn = ErrCode.SetErr(-4000, ex);
+                exeRtn = ErrCode.SetErr(ErrCode.GET_CZI_ERR, ex);
             }
         }
 
@@ -734,14 +734,14 @@ namespace Prescription
                 {
                     if (!o.CreateSakujoRequest(sShohouID, sKey))
                     {
-                        exeRtn = ErrCode.SetErr(-5000);
+                        exeRtn = ErrCode.SetErr(ErrCode.CANCEL_ERR);
                     }
                 }
             }
             catch (Exception ex)
             {
                 ErrorLog.Write("[処方箋取消]：エラー", ex);
-                exeRtn = ErrCode.SetErr(-5000, ex);
+                exeRtn = ErrCode.SetErr(ErrCode.CANCEL_ERR, ex);
             }
         }
 
@@ -763,14 +763,14 @@ namespace Prescription
                 {
                     if (!o.CreateShohouIDRequest2(sHBango, sKigo, sBango, sEda, sFrom, sTo, sKey))
                     {
-                        exeRtn = ErrCode.SetErr(-11000);
+                        exeRtn = ErrCode.SetErr(ErrCode.PREID_SEARCH_ERR);
                     }
                 }
             }
             catch (Exception ex)
             {
                 ErrorLog.Write("[処方箋ID検索]：エラー", ex);
-                exeRtn = ErrCode.SetErr(-11000, ex);
+                exeRtn = ErrCode.SetErr(ErrCode.PREID_SEARCH_ERR, ex);
             }
         }
 
@@ -794,7 +794,7 @@ namespace Prescription
                     if (set.appSettings.ShomeiAppliIndex2 == 0)
                     {
                         ErrorLog.Write("[処方変更(署名あり)]：使用する署名モジュールが選択されていません", null);
-                        exeRtn = ErrCode.SetErr(-2200);
+                        exeRtn = ErrCode.SetErr(ErrCode.SIGN_NOT_SELECT);
                         return;
                     }
                     set.appSettings.ChkKensho = bFlg;
@@ -821,13 +821,13 @@ namespace Prescription
                 else
                 {
                     ErrorLog.Write("[処方変更(署名あり)]：指定されたCSVファイルが見つかりません", null);
-                    exeRtn = ErrCode.SetErr(-2100);
+                    exeRtn = ErrCode.SetErr(ErrCode.CSVFILE_NOT_FOUND);
                 }
             }
             catch (Exception ex)
             {
                 ErrorLog.Write("[処方変更(署名あり)]：エラー", ex);
-                exeRtn = ErrCode.SetErr(-6000, ex);
+                exeRtn = ErrCode.SetErr(ErrCode.CHANGE_ERR, ex);
             }
         }
 
@@ -860,13 +860,13 @@ namespace Prescription
                 else
                 {
                     ErrorLog.Write("[処方変更(署名なし)]：指定されたCSVファイルが見つかりません", null);
-                    exeRtn = ErrCode.SetErr(-2100);
+                    exeRtn = ErrCode.SetErr(ErrCode.CSVFILE_NOT_FOUND);
                 }
             }
             catch (Exception ex)
             {
                 ErrorLog.Write("[処方変更(署名なし)]：エラー", ex);
-                exeRtn = ErrCode.SetErr(-6000, ex);
+                exeRtn = ErrCode.SetErr(ErrCode.CHANGE_ERR, ex);
             }
         }
 
@@ -910,14 +910,14 @@ namespace Prescription
                     }
                     else
                     {
-                        exeRtn = ErrCode.SetErr(-7000);
+                        exeRtn = ErrCode.SetErr(ErrCode.YKJ_PDF_ERR);
                     }
                 }
             }
             catch (Exception ex)
             {
                 ErrorLog.Write("[薬剤情報取得]：PDF取得エラー", ex);
-                exeRtn = ErrCode.SetErr(-7000, ex);
+                exeRtn = ErrCode.SetErr(ErrCode.YKJ_PDF_ERR, ex);
             }
         }
 
@@ -956,14 +956,14 @@ namespace Prescription
                     }
                     else
                     {
-                        exeRtn = ErrCode.SetErr(-8000);
+                        exeRtn = ErrCode.SetErr(ErrCode.TKK_PDF_ERR);
                     }
                 }
             }
             catch (Exception ex)
             {
                 ErrorLog.Write("[健診情報取得]：PDF取得エラー", ex);
-                exeRtn = ErrCode.SetErr(-8000, ex);
+                exeRtn = ErrCode.SetErr(ErrCode.TKK_PDF_ERR, ex);
             }
         }
 
@@ -979,14 +979,14 @@ namespace Prescription
                 {
                     if (!o.CreateCommCheck(sKey))
                     {
-                        exeRtn = ErrCode.SetErr(-10000);
+                        exeRtn = ErrCode.SetErr(ErrCode.COMMUNICATION_ERR);
                     }
                 }
             }
             catch (Exception ex)
             {
                 ErrorLog.Write("[疎通チェック]：エラー", ex);
-                exeRtn = ErrCode.SetErr(-10000, ex);
+                exeRtn = ErrCode.SetErr(ErrCode.COMMUNICATION_ERR, ex);
             }
         }
 
@@ -1033,7 +1033,7 @@ namespace Prescription
                         {
                             string sErr = "指定されたCSVファイルが見つかりません[" + sCSV1 + "]";
                             ErrorLog.Write("[複数重複チェック]：" + sErr, null);
-                            ErrCode.SetErr(-2100, sErr);
+                            ErrCode.SetErr(ErrCode.CSVFILE_NOT_FOUND, sErr);
                         }
                     }
 
@@ -1056,7 +1056,7 @@ namespace Prescription
                         {
                             string sErr = "指定されたCSVファイルが見つかりません[" + sCSV2 + "]";
                             ErrorLog.Write("[複数重複チェック]：" + sErr, null);
-                            ErrCode.SetErr(-2100, sErr);
+                            ErrCode.SetErr(ErrCode.CSVFILE_NOT_FOUND, sErr);
                         }
                     }
                 }
@@ -1065,7 +1065,7 @@ namespace Prescription
             catch (Exception ex)
             {
                 ErrorLog.Write("[複数重複チェック]：エラー", ex);
-                ErrCode.SetErr(-1500, ex);
+                ErrCode.SetErr(ErrCode.CHECK_ERR, ex);
             }
         }
 
@@ -1100,7 +1100,7 @@ namespace Prescription
                 if (set.appSettings.ShomeiAppliIndex2 == 0)
                 {
                     ErrorLog.Write("[複数処方変更(署名あり)]：使用する署名モジュールが選択されていません", null);
-                    exeRtn = ErrCode.SetErr(-2200);
+                    exeRtn = ErrCode.SetErr(ErrCode.SIGN_NOT_SELECT);
                     return;
                 }
 
@@ -1131,7 +1131,7 @@ namespace Prescription
                         {
                             string sErr = "指定されたCSVファイルが見つかりません[" + sCSV1 + "]";
                             ErrorLog.Write("[複数処方登録(署名あり)]：" + sErr, null);
-                            exeRtn = ErrCode.SetErr(-2100, sErr);
+                            exeRtn = ErrCode.SetErr(ErrCode.CSVFILE_NOT_FOUND, sErr);
                         }
                     }
                     //処方変更時に1枚目の処方ファイルが無い場合、処方箋IDを使用して処方を削除する
@@ -1139,7 +1139,7 @@ namespace Prescription
                     {
                         if (!o.CreateSakujoRequest(sID1, "CSTR"))
                         {
-                            exeRtn = ErrCode.SetErr(-5000);
+                            exeRtn = ErrCode.SetErr(ErrCode.CANCEL_ERR);
                         }
                     }
 
@@ -1172,7 +1172,7 @@ namespace Prescription
                             {
                                 string sErr = "指定されたCSVファイルが見つかりません[" + sCSV2 + "]";
                                 ErrorLog.Write("[複数処方登録(署名あり)]：" + sErr, null);
-                                exeRtn = ErrCode.SetErr(-2100, sErr);
+                                exeRtn = ErrCode.SetErr(ErrCode.CSVFILE_NOT_FOUND, sErr);
                             }
                         }
                         //処方変更時に2枚目の処方ファイルが無い場合、処方箋IDを使用して処方を削除する
@@ -1180,7 +1180,7 @@ namespace Prescription
                         {
                             if (!o.CreateSakujoRequest(sID2, "CSTR"))
                             {
-                                exeRtn = ErrCode.SetErr(-5000);
+                                exeRtn = ErrCode.SetErr(ErrCode.CANCEL_ERR);
                             }
                         }
                     }
@@ -1204,14 +1204,14 @@ namespace Prescription
                             {
                                 if (!o.CreateHenkouUndoRequest(sPreID1, sID1, sKey1))
                                 {
-                                    exeRtn = ErrCode.SetErr(-5000);
+                                    exeRtn = ErrCode.SetErr(ErrCode.CANCEL_ERR);
                                 }
                             }
                             else
                             {
                                 if (!o.CreateSakujoRequest(sPreID1, sKey1))
                                 {
-                                    exeRtn = ErrCode.SetErr(-5000);
+                                    exeRtn = ErrCode.SetErr(ErrCode.CANCEL_ERR);
                                 }
                             }
                         }
@@ -1221,14 +1221,14 @@ namespace Prescription
                             {
                                 if (!o.CreateHenkouUndoRequest(sPreID2, sID2, sKey2))
                                 {
-                                    exeRtn = ErrCode.SetErr(-5000);
+                                    exeRtn = ErrCode.SetErr(ErrCode.CANCEL_ERR);
                                 }
                             }
                             else
                             {
                                 if (!o.CreateSakujoRequest(sPreID2, sKey2))
                                 {
-                                    exeRtn = ErrCode.SetErr(-5000);
+                                    exeRtn = ErrCode.SetErr(ErrCode.CANCEL_ERR);
                                 }
                             }
                         }
@@ -1246,7 +1246,7 @@ namespace Prescription
             catch (Exception ex)
             {
                 ErrorLog.Write("[複数処方登録(署名あり)]：エラー", ex);
-                exeRtn = ErrCode.SetErr(-2000, ex);
+                exeRtn = ErrCode.SetErr(ErrCode.ADD_SYOHOU_ERR, ex);
             }
         }
 
@@ -1293,7 +1293,7 @@ namespace Prescription
                         {
                             string sErr = "指定されたCSVファイルが見つかりません[" + sCSV1 + "]";
                             ErrorLog.Write("[複数処方登録(署名なし)]：" + sErr, null);
-                            exeRtn = ErrCode.SetErr(-2100, sErr);
+                            exeRtn = ErrCode.SetErr(ErrCode.CSVFILE_NOT_FOUND, sErr);
                         }
                     }
 
@@ -1302,7 +1302,7 @@ namespace Prescription
                     {
                         if (!o.CreateSakujoRequest(sID1, "CSTR"))
                         {
-                            exeRtn = ErrCode.SetErr(-5000);
+                            exeRtn = ErrCode.SetErr(ErrCode.CANCEL_ERR);
                         }
                     }
 
@@ -1333,7 +1333,7 @@ namespace Prescription
                             {
                                 string sErr = "指定されたCSVファイルが見つかりません[" + sCSV2 + "]";
                                 ErrorLog.Write("[複数処方登録(署名なし)]：" + sErr, null);
-                                exeRtn = ErrCode.SetErr(-2100, sErr);
+                                exeRtn = ErrCode.SetErr(ErrCode.CSVFILE_NOT_FOUND, sErr);
                             }
                         }
                         //処方変更時に2枚目の処方ファイルが無い場合、処方箋IDを使用して処方を削除する
@@ -1341,7 +1341,7 @@ namespace Prescription
                         {
                             if (!o.CreateSakujoRequest(sID2, "CSTR"))
                             {
-                                exeRtn = ErrCode.SetErr(-5000);
+                                exeRtn = ErrCode.SetErr(ErrCode.CANCEL_ERR);
                             }
                         }
                     }
@@ -1361,14 +1361,14 @@ namespace Prescription
                             {
                                 if (!o.CreateHenkouUndoRequest(sPreID1, sID1, sKey1))
                                 {
-                                    exeRtn = ErrCode.SetErr(-5000);
+                                    exeRtn = ErrCode.SetErr(ErrCode.CANCEL_ERR);
                                 }
                             }
                             else
                             {
                                 if (!o.CreateSakujoRequest(sPreID1, sKey1))
                                 {
-                                    exeRtn = ErrCode.SetErr(-5000);
+                                    exeRtn = ErrCode.SetErr(ErrCode.CANCEL_ERR);
                                 }
                             }
                         }
@@ -1378,14 +1378,14 @@ namespace Prescription
                             {
                                 if (!o.CreateHenkouUndoRequest(sPreID2, sID2, sKey2))
                                 {
-                                    exeRtn = ErrCode.SetErr(-5000);
+                                    exeRtn = ErrCode.SetErr(ErrCode.CANCEL_ERR);
                                 }
                             }
                             else
                             {
                                 if (!o.CreateSakujoRequest(sPreID2, sKey2))
                                 {
-                                    exeRtn = ErrCode.SetErr(-5000);
+                                    exeRtn = ErrCode.SetErr(ErrCode.CANCEL_ERR);
                                 }
                             }
                         }
@@ -1403,7 +1403,7 @@ namespace Prescription
             catch (Exception ex)
             {
                 ErrorLog.Write("[複数処方登録(署名なし)]：エラー", ex);
-                exeRtn = ErrCode.SetErr(-2000, ex);
+                exeRtn = ErrCode.SetErr(ErrCode.ADD_SYOHOU_ERR, ex);
             }
         }
 
@@ -1426,7 +1426,7 @@ namespace Prescription
                         //処方取消
                         if (!o.CreateSakujoRequest(sID1, sKey1))
                         {
-                            exeRtn = ErrCode.SetErr(-5000);
+                            exeRtn = ErrCode.SetErr(ErrCode.CANCEL_ERR);
                         }
                     }
                     if (ErrCode.IsNoErr())
@@ -1436,7 +1436,7 @@ namespace Prescription
                             //処方取消
                             if (!o.CreateSakujoRequest(sID2, sKey2))
                             {
-                                exeRtn = ErrCode.SetErr(-5000);
+                                exeRtn = ErrCode.SetErr(ErrCode.CANCEL_ERR);
                             }
                         }
                     }
@@ -1454,7 +1454,7 @@ namespace Prescription
             catch (Exception ex)
             {
                 ErrorLog.Write("[複数処方箋取消]：エラー", ex);
-                exeRtn = ErrCode.SetErr(-5000, ex);
+                exeRtn = ErrCode.SetErr(ErrCode.CANCEL_ERR, ex);
             }
         }
 
@@ -1486,14 +1486,14 @@ namespace Prescription
 
                     if (StrUty.IsEmpty(sFile) || !System.IO.File.Exists(sFile))
                     {
-                        exeRtn = ErrCode.SetErr(-12000);
+                        exeRtn = ErrCode.SetErr(ErrCode.DOUI_ERR);
                     }
                 }
             }
             catch (Exception ex)
             {
                 ErrorLog.Write("[同意情報取得]：XML取得エラー", ex);
-                exeRtn = ErrCode.SetErr(-12000, ex);
+                exeRtn = ErrCode.SetErr(ErrCode.DOUI_ERR, ex);
             }
         }
 
@@ -1515,7 +1515,7 @@ namespace Prescription
             catch (Exception ex)
             {
                 ErrorLog.Write("[認証トークン取得]：取得エラー", ex);
-                exeRtn = ErrCode.SetErr(-1, ex);
+                exeRtn = ErrCode.SetErr(ErrCode.UN_KNOWN, ex);
                 bRtn = false;
             }
             TraceLog.Write("認証トークン取得終了");
