@@ -102,7 +102,7 @@ namespace Prescription {
             }
             // This is reset even if deleting the file failed, because that exception is swallowed
             // above.
-            Program.exeRtn = 0;
+            Program.exeRtn = ErrCode.NO_ERR;
         }
         #endregion
 
