@@ -29,7 +29,7 @@ namespace Prescription
 
         public static string workConsoleRtn = "";
         //終了ステータス
-        public static int exeRtn = 0;
+        public static int exeRtn = ErrCode.NO_ERR;
 
         public static XmlSign xs = null;
 
