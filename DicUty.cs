@@ -29,8 +29,7 @@ namespace Prescription
 
         public static void Add(List<Shomeisha> list, String id, String name)
         {
-            Shomeisha temp = new Shomeisha(id, name);
-            list.Add(temp);
+            list.Add(new Shomeisha(id, name));
         }
 
         public static void InitComboShomeisha(List<Shomeisha> list, System.Windows.Forms.ComboBox cb, string sInitID)
