@@ -385,7 +385,7 @@ namespace Prescription
                 {
                     // Value concatenates the text of all descendant elements, not only the direct
                     // text.
-                    sRet = elem.Value.ToString().Trim();
+                    sRet = elem.Value.Trim();
                 }
             }
             catch
@@ -406,7 +406,7 @@ namespace Prescription
             {
                 if (elem != null)
                 {
-                    sRet = elem.Value.ToString().Trim();
+                    sRet = elem.Value.Trim();
                 }
             }
             catch
@@ -426,7 +426,7 @@ namespace Prescription
                 if (elem != null)
                 {
                     // First() throws on an empty sequence, and the catch turns that into "".
-                    sRet = elem.First().Value.ToString().Trim();
+                    sRet = elem.First().Value.Trim();
                 }
             }
             catch
@@ -475,7 +475,7 @@ namespace Prescription
                 {
                     // Only the exact trimmed text "1" is true. "true", "01" and empty text are
                     // false.
-                    bRet = elem.Value.ToString().Trim() == "1" ? true : false;
+                    bRet = elem.Value.Trim() == "1" ? true : false;
                 }
             }
             catch
@@ -603,7 +603,7 @@ namespace Prescription
             {
                 if (elem != null)
                 {
-                    sRet = elem.Value.ToString().Trim();
+                    sRet = elem.Value.Trim();
                 }
                 if (sRet == "")
                 {
