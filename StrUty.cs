@@ -559,7 +559,7 @@ namespace Prescription
             return Microsoft.VisualBasic.Strings.StrConv(sValue, Microsoft.VisualBasic.VbStrConv.Wide, 0);
         }
 
-        public static string GetNallow(string sValue)
+        public static string GetNarrow(string sValue)
         {
             // Locale 0 uses the current system locale for narrowing.
             return Microsoft.VisualBasic.Strings.StrConv(sValue, Microsoft.VisualBasic.VbStrConv.Narrow, 0);
@@ -964,8 +964,8 @@ namespace Prescription
                             break;
                         case "23":      //受付情報確認
                             //全角⇒半角
-                            asValues[1] = GetNallow(asValues[1]);
-                            asValues[2] = GetNallow(asValues[2]);
+                            asValues[1] = GetNarrow(asValues[1]);
+                            asValues[2] = GetNarrow(asValues[2]);
                             sLine = AppendLine(asValues);
                             break;
                         case "61":
@@ -1054,8 +1054,8 @@ namespace Prescription
                             break;
                         case "23":      //受付情報確認
                                         //全角⇒半角
-                            asValues[1] = GetNallow(asValues[1]);
-                            asValues[2] = GetNallow(asValues[2]);
+                            asValues[1] = GetNarrow(asValues[1]);
+                            asValues[2] = GetNarrow(asValues[2]);
                             sLine = AppendLine(asValues);
                             break;
                         case "61":
