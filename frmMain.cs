@@ -79,7 +79,7 @@ namespace Prescription {
 			// Starts from the constructor, after Show, so the missing-folder message can appear as
 			// the window opens.
 			if(sd.appSettings.AutoStart) {
-				StartWacher();
+				StartWatcher();
 			}
 		}
 		private void frmMain_Load(object sender, EventArgs e) {
@@ -159,7 +159,7 @@ namespace Prescription {
 		/// </summary>
 		private void btKanshi_Click(object sender, EventArgs e) {
 			if(this.btKanshi.Text == BT_START) {
-				StartWacher();
+				StartWatcher();
 			} else {
 				EndWacher();
 			}
@@ -376,7 +376,7 @@ namespace Prescription {
 		/// ファイル監視開始
 		//  CSV　／　顔認証　／　レスポンスの監視を開始。同時に定期監視も開始
 		/// </summary>
-		public void StartWacher(bool bLog = true) {
+		public void StartWatcher(bool bLog = true) {
 			if(bWatch == false) {
 				// CSV and response folders are always required. The face folder is required only
 				// when UseFace is on, but its watcher below is created whenever FaceDir is set.
@@ -551,7 +551,7 @@ namespace Prescription {
 			if(this.lnWatch > this.lnInterval) {
 				this.timer1.Stop();
 				// If interval checking was switched off, the timer is left stopped and only
-				// StartWacher starts it again.
+				// StartWatcher starts it again.
 				if(this.sd.appSettings.ChkInterval == false) {
 					this.lnWatch = 0;
 					return;
