@@ -38,7 +38,7 @@ namespace Prescription {
 		/// </summary>
 		long lnInterval = 0;
 		long lnWatch = 0;
-		WriteTrace CSVChcek = null;
+		WriteTrace CSVCheck = null;
 		public WriteTrace ShohouRegist = null;
 		public WriteTrace ViewYakujo = null;
 		bool bAutoChkFlg = false;
@@ -601,16 +601,16 @@ namespace Prescription {
 			try {
 				string sFilename = Path.GetFileName(sFilePath);
 				if(CheckExt(sFilename, ".csv")) {
-					CSVChcek?.Dispose();
-					CSVChcek = new WriteTrace("重複チェック処理[" + sFilename + "]");
+					CSVCheck?.Dispose();
+					CSVCheck = new WriteTrace("重複チェック処理[" + sFilename + "]");
 					//フォーム表示
 					ShowBalloon(sFilename, BAL_CSV);
 					if(this.ReadCSV(sFilePath)) {
 						FileBackup(sFilePath, BAK_CSV);
 					}
 				} else if(CheckExt(sFilename, ".xml")) {
-					CSVChcek?.Dispose();
-					CSVChcek = new WriteTrace("重複チェック処理[" + sFilename + "]");
+					CSVCheck?.Dispose();
+					CSVCheck = new WriteTrace("重複チェック処理[" + sFilename + "]");
 					//フォーム表示
 					ShowBalloon(sFilename, BAL_CSV);
 					if(this.ReadXMLCSV(sFilePath)) {
@@ -659,8 +659,8 @@ namespace Prescription {
 						FileBackup(sFilePath, BAK_RES);
 						// Closes the trace started in CheckCSVFile, so it stays open from reading
 						// the CSV until the check response arrives.
-						CSVChcek?.Dispose();
-						CSVChcek = null;
+						CSVCheck?.Dispose();
+						CSVCheck = null;
 					}
 				}
 			} catch(Exception ex) {
