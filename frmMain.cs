@@ -86,8 +86,7 @@ namespace Prescription {
 			// The title is built at load and replaces the designer text with one that includes the
 			// assembly version.
 			string sVer = System.Reflection.Assembly.GetExecutingAssembly().GetName().Version.ToString();
-			string sTitle = "電子処方箋連携モジュール メイン画面" + " Ver." + sVer.ToString();
-			this.Text = sTitle;
+			this.Text = "電子処方箋連携モジュール メイン画面" + " Ver." + sVer;
 		}
 		private void frmMain_SizeChanged(object sender, EventArgs e) {
 			// 最小化時、トレイに格納
