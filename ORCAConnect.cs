@@ -1068,10 +1068,10 @@ namespace Prescription
             string sValue = "";
             try
             {
-                var XNode = nRoot.SelectSingleNode(sNodeName);
-                if (XNode != null)
+                var xNode = nRoot.SelectSingleNode(sNodeName);
+                if (xNode != null)
                 {
-                    sValue = XNode.InnerText;
+                    sValue = xNode.InnerText;
                 }
             }
             catch
