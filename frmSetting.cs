@@ -216,11 +216,11 @@ namespace Prescription
             // The parameterless PrintServer is the local print server.
             PrintServer ps = new PrintServer();
             PrintQueueCollection queueCollection = ps.GetPrintQueues();
-            foreach (PrintQueue s in queueCollection)
+            foreach (PrintQueue queue in queueCollection)
             {
                 // FullName includes the server prefix for network queues, so two queues with the
                 // same short name stay distinct.
-                string sPrinter = s.FullName;
+                string sPrinter = queue.FullName;
                 cmbPrinter.Items.Add(sPrinter);
             }
 
@@ -519,18 +519,18 @@ namespace Prescription
         /// <param name="tx"></param>
         /// <param name="bFlg"></param>
         /// <returns></returns>
-        private bool TextCheck(TextBox tx, int iTabIdex, bool bFlg = true)
+        private bool TextCheck(TextBox tx, int iTabIndex, bool bFlg = true)
         {
             // Trim makes a whitespace-only entry count as empty. Tag supplies the field name shown
             // in the message.
             if (bFlg
                 && string.IsNullOrEmpty(tx.Text.Trim()))
             {
-                tabControl1.SelectedIndex = iTabIdex;
+                tabControl1.SelectedIndex = iTabIndex;
                 tx.Select();
-                // GetControl(iTabIdex) is the tab page at that position, and its Text becomes the
+                // GetControl(iTabIndex) is the tab page at that position, and its Text becomes the
                 // message caption.
-                RevMsgBox.Show(tx.Tag.ToString() + "を設定してください", tabControl1.GetControl(iTabIdex).Text,
+                RevMsgBox.Show(tx.Tag.ToString() + "を設定してください", tabControl1.GetControl(iTabIndex).Text,
                                 10, "btOK",
                                 MessageBoxIcon.None, MessageBoxDefaultButton.Button1);
                 return false;
@@ -541,17 +541,17 @@ namespace Prescription
         /// パスワードボックスのテキスト入力チェック
         /// </summary>
         /// <param name="pv"></param>
-        /// <param name="iTabIdex"></param>
+        /// <param name="iTabIndex"></param>
         /// <param name="bFlg"></param>
         /// <returns></returns>
-        private bool TextCheck(PassView pv, int iTabIdex, bool bFlg = true)
+        private bool TextCheck(PassView pv, int iTabIndex, bool bFlg = true)
         {
             if (bFlg
                 && string.IsNullOrEmpty(pv.Text.Trim()))
             {
-                tabControl1.SelectedIndex = iTabIdex;
+                tabControl1.SelectedIndex = iTabIndex;
                 pv.Select();
-                RevMsgBox.Show(pv.Tag.ToString() + "を設定してください", tabControl1.GetControl(iTabIdex).Text,
+                RevMsgBox.Show(pv.Tag.ToString() + "を設定してください", tabControl1.GetControl(iTabIndex).Text,
                                 10, "btOK",
                                 MessageBoxIcon.None, MessageBoxDefaultButton.Button1);
                 return false;
@@ -564,7 +564,7 @@ namespace Prescription
         /// <param name="tx"></param>
         /// <param name="bFlg"></param>
         /// <returns></returns>
-        private bool IntCheck(TextBox tx, int iTabIdex, bool bFlg = true)
+        private bool IntCheck(TextBox tx, int iTabIndex, bool bFlg = true)
         {
             if (bFlg)
             {
@@ -573,9 +573,9 @@ namespace Prescription
                 // " 8080 " passes.
                 if (!int.TryParse(tx.Text.Trim(), out iTmp))
                 {
-                    tabControl1.SelectedIndex = iTabIdex;
+                    tabControl1.SelectedIndex = iTabIndex;
                     tx.Select();
-                    RevMsgBox.Show(tx.Tag.ToString() + "は数値を入力してください", tabControl1.GetControl(iTabIdex).Text,
+                    RevMsgBox.Show(tx.Tag.ToString() + "は数値を入力してください", tabControl1.GetControl(iTabIndex).Text,
                                     10, "btOK",
                                     MessageBoxIcon.None, MessageBoxDefaultButton.Button1);
                     return false;
