@@ -834,7 +834,7 @@ namespace Prescription
             this.btShEdit.TabIndex = 1;
             this.btShEdit.Text = "編集";
             this.btShEdit.UseVisualStyleBackColor = true;
-            this.btShEdit.Click += new System.EventHandler(this.button1_Click);
+            this.btShEdit.Click += new System.EventHandler(this.btShEdit_Click);
             // 
             // cmbShList
             // 

@@ -763,7 +763,7 @@ namespace Prescription
         /// </summary>
         /// <param name="sender"></param>
         /// <param name="e"></param>
-        private void button1_Click(object sender, EventArgs e)
+        private void btShEdit_Click(object sender, EventArgs e)
         {
             using (frmShomeiID f = new frmShomeiID())
             {
