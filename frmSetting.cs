@@ -215,13 +215,11 @@ namespace Prescription
             cmbPrinter.Items.Clear();
             // The parameterless PrintServer is the local print server.
             PrintServer ps = new PrintServer();
-            PrintQueueCollection queueCollection = ps.GetPrintQueues();
-            foreach (PrintQueue queue in queueCollection)
+            foreach (PrintQueue queue in ps.GetPrintQueues())
             {
                 // FullName includes the server prefix for network queues, so two queues with the
                 // same short name stay distinct.
-                string sPrinter = queue.FullName;
-                cmbPrinter.Items.Add(sPrinter);
+                cmbPrinter.Items.Add(queue.FullName);
             }
 
 
@@ -593,8 +591,7 @@ namespace Prescription
             {
                 using (FolderBrowserDialog dlg = new FolderBrowserDialog())
                 {
-                    string sTitle = tx.Tag.ToString() + "を選択";
-                    dlg.Description = sTitle;
+                    dlg.Description = tx.Tag.ToString() + "を選択";
                     try
                     {
                         // Directory.Exists returns false for an empty or malformed path instead of
@@ -612,8 +609,7 @@ namespace Prescription
                     {
                     }
                     dlg.ShowNewFolderButton = true;
-                    DialogResult ret = dlg.ShowDialog();
-                    if (ret == DialogResult.OK)
+                    if (dlg.ShowDialog() == DialogResult.OK)
                     {
                         tx.Text = dlg.SelectedPath;
                     }
@@ -632,8 +628,7 @@ namespace Prescription
             {
                 using (OpenFileDialog dlg = new OpenFileDialog())
                 {
-                    string sTitle = tx.Tag.ToString() + "を選択";
-                    dlg.Title = sTitle;
+                    dlg.Title = tx.Tag.ToString() + "を選択";
                     try
                     {
                         // A path that can't be parsed throws here. The catch below leaves
@@ -659,8 +654,7 @@ namespace Prescription
                     }
                     // FilterIndex is 1-based.
                     dlg.FilterIndex = 1;
-                    DialogResult ret = dlg.ShowDialog();
-                    if (ret == DialogResult.OK)
+                    if (dlg.ShowDialog() == DialogResult.OK)
                     {
                         tx.Text = dlg.FileName;
                     }
@@ -767,8 +761,7 @@ namespace Prescription
         {
             using (frmShomeiID f = new frmShomeiID())
             {
-                DialogResult ret = f.ShowDialog();
-                if (ret == DialogResult.OK)
+                if (f.ShowDialog() == DialogResult.OK)
                 {
                     // ReLoad replaces every value in sd, not just the signer list. Other edits on
                     // this form survive because SaveSetting copies everything from the controls.
