@@ -682,16 +682,16 @@ namespace Prescription
         {
             switch (cmbShomeiModule.SelectedIndex)
             {
-                case 1: //IOD H
+                case (int)SignComp.HPKI: //IOD H
                     chkKensho.Enabled = true;
                     chkPIN.Enabled = true;
                     pnlShomei.Enabled = false;
                     pnlIO.Visible = false;
                     break;
-                case 2: //IOD R
-                case 3:
-                case 4:
-                case 10:
+                case (int)RemoteComp.FP_MYSECURE2: //IOD R
+                case (int)RemoteComp.FP_DESKTOP:
+                case (int)RemoteComp.FP_MOBILE:
+                case (int)RemoteComp.MD_MEDIS:
                     chkKensho.Enabled = false;
                     chkPIN.Enabled = false;
                     pnlShomei.Enabled = true;
@@ -711,7 +711,7 @@ namespace Prescription
                     pnlShomei.Enabled = true;
                     pnlIO.Visible = false;
                     break;
-                case 9: //MDI
+                case (int)SignComp.MS: //MDI
                     chkKensho.Enabled = false;
                     chkPIN.Enabled = true;
                     pnlShomei.Enabled = false;
@@ -746,7 +746,7 @@ namespace Prescription
             if (!bInit)
             {
                 // The warning appears only for a user change while module index 9 is selected.
-                if (chkKensho.Checked && cmbShomeiModule.SelectedIndex == 9)
+                if (chkKensho.Checked && cmbShomeiModule.SelectedIndex == (int)SignComp.MS)
                 {
                     MessageBox.Show("署名モジュールの最新バージョンで動作未検証のため、\r\nバージョンに依ってはエラーが発生する可能性がございます");
                 }
