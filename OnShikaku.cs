@@ -897,7 +897,7 @@ namespace Prescription
                 }
                 // 処理結果(1:正常)と資格情報の確認
                 System.Xml.Linq.XElement xRes = xBody.Element("ResultList")?.Element("ResultOfQualificationConfirmation");
-                if (StrUty.GetValue(xBody.Element("ProcessingResultStatus")) != "1" || xRes == null)
+                if (StrUty.GetValue(xBody.Element("ProcessingResultStatus")) != RESULT_OK || xRes == null)
                 {
                     ErrorLog.Write("顔認証資格確認結果に資格情報がありません[" + System.IO.Path.GetFileName(sFileName) + "]", null, false);
                     return null;
