@@ -795,10 +795,10 @@ namespace Prescription
                 if (bPin)
                 {
                     // キャッシュの確認はカードの証明書を記録するため、PIN指定時も先におこなう
-                    string sCash = xs.CheckPinCash(sd.appSettings.ChkPIN, sd.appSettings.PinCash);
+                    string sCache = xs.CheckPinCash(sd.appSettings.ChkPIN, sd.appSettings.PinCash);
                     if (StrUty.IsEmpty(sPin))
                     {
-                        sPin = sCash;
+                        sPin = sCache;
                     }
                     if (StrUty.IsEmpty(sPin))
                     {
