@@ -10,7 +10,7 @@ namespace Prescription {
     internal static class ModUty {
 
         // ＩＤＭ－ＩＯ接続時の送受信で日レセと通信するモードかどうか
-        public static bool isIORemort(int iMode) {
+        public static bool isIORemote(int iMode) {
             bool rc = false;
             if((iMode >= 2 && iMode <= 4) || iMode == 10) {
                 rc = true;
@@ -43,7 +43,7 @@ namespace Prescription {
         }
 
         // 署名付き送受信で日レセ、外部連携システムと通信するモードかどうか
-        public static bool isSOLRemort(int iMode) {
+        public static bool isSOLRemote(int iMode) {
             bool rc = false;
             if(iMode >= 6 && iMode <= 8) {
                 rc = true;
@@ -54,7 +54,7 @@ namespace Prescription {
         // 送受信で外部連携システムと通信するモードかどうか
         public static bool isSOL(int iMode) {
             bool rc = false;
-            // This covers all of isSOLRemort (6-8), plus 5 and 11.
+            // This covers all of isSOLRemote (6-8), plus 5 and 11.
             if((iMode >= 5 && iMode <= 8) || iMode == 11) {
                 rc = true;
             }

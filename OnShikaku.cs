@@ -190,24 +190,24 @@ namespace Prescription
                 switch (iRecord)
                 {
                     case 11:    // 患者氏名
-                        cfc.PtID = StrUty.GetArrayVlue(v, 1);
-                        cfc.Name = StrUty.GetArrayVlue(v, 2);
+                        cfc.PtID = StrUty.GetArrayValue(v, 1);
+                        cfc.Name = StrUty.GetArrayValue(v, 2);
                         bPatient = true;
                         break;
                     case 22:    // 保険者番号
-                        cfc.HknNo = StrUty.GetArrayVlue(v, 1);
+                        cfc.HknNo = StrUty.GetArrayValue(v, 1);
                         break;
                     case 23:    // 被保険者証記号・番号・枝番
-                        cfc.Kigo = StrUty.GetArrayVlue(v, 1);
-                        cfc.Bango = StrUty.GetArrayVlue(v, 2);
-                        cfc.Edaban = StrUty.GetArrayVlue(v, 4);
+                        cfc.Kigo = StrUty.GetArrayValue(v, 1);
+                        cfc.Bango = StrUty.GetArrayValue(v, 2);
+                        cfc.Edaban = StrUty.GetArrayValue(v, 4);
                         break;
                     case 201:   // 薬品
                         ChofukuDrug drug = new ChofukuDrug();
-                        drug.DrugCode = StrUty.GetArrayVlue(v, 5);
-                        drug.DrugName = StrUty.GetArrayVlue(v, 6);
-                        drug.Amount = StrUty.GetArrayVlue(v, 7);
-                        drug.Unit = StrUty.GetArrayVlue(v, 9);
+                        drug.DrugCode = StrUty.GetArrayValue(v, 5);
+                        drug.DrugName = StrUty.GetArrayValue(v, 6);
+                        drug.Amount = StrUty.GetArrayValue(v, 7);
+                        drug.Unit = StrUty.GetArrayValue(v, 9);
                         cfc.DrugList.Add(drug);
                         break;
                 }
@@ -726,7 +726,7 @@ namespace Prescription
         {
             string sPin = Program.workPIN;
             int iRtn = SendShomeiRequest(sKind, cfc, sShohouID, sMes, null, sKey, ref sPin, true, bSign, ref sPreID);
-            // PINキャッシュを使わない設定では SetPinCash が消すため、2枚目用に戻す
+            // PINキャッシュを使わない設定では SetPinCache が消すため、2枚目用に戻す
             if (iRtn == ErrCode.NO_ERR && !sd.appSettings.ChkPIN)
             {
                 Program.workPIN = sPin;
@@ -795,7 +795,7 @@ namespace Prescription
                 if (bPin)
                 {
                     // キャッシュの確認はカードの証明書を記録するため、PIN指定時も先におこなう
-                    string sCache = xs.CheckPinCash(sd.appSettings.ChkPIN, sd.appSettings.PinCash);
+                    string sCache = xs.CheckPinCache(sd.appSettings.ChkPIN, sd.appSettings.PinCash);
                     if (StrUty.IsEmpty(sPin))
                     {
                         sPin = sCache;
@@ -830,7 +830,7 @@ namespace Prescription
                     // 誤ったPINをキャッシュに残さない
                     if (bPin)
                     {
-                        xs.SetPinCash(sd.appSettings.ChkPIN, "");
+                        xs.SetPinCache(sd.appSettings.ChkPIN, "");
                     }
                     ErrCode.SetErr(ErrCode.ADD_SIGN_ERR, "署名モジュール[" + iModule + "] 結果[" + iRtn + "]");
                     return null;
@@ -846,7 +846,7 @@ namespace Prescription
                 }
                 if (bPin)
                 {
-                    xs.SetPinCash(sd.appSettings.ChkPIN, sPin);
+                    xs.SetPinCache(sd.appSettings.ChkPIN, sPin);
                 }
                 TraceLog.Write("署名付きXML作成[" + iModule + "]");
                 return Convert.ToBase64String(File.ReadAllBytes(sSignFile));

@@ -19,7 +19,7 @@ namespace Prescription
 
         public static bool TopFlg = false;
 
-        public static bool workPinCash = false;
+        public static bool workPinCache = false;
         public static string workPIN = "";
         public static string workCert = "";
         public static DateTime workTime = new DateTime();
@@ -602,7 +602,7 @@ namespace Prescription
                             if (shohou != null)
                             {
                                 // The cached PIN is cleared before each signed request.
-                                workPinCash = false;
+                                workPinCache = false;
 
                                 bool bSign = false;
                                 // Only signing module indexes 1, 5 and 9 set bSign. Any other
@@ -806,7 +806,7 @@ namespace Prescription
                         {
                             if (shohou != null)
                             {
-                                workPinCash = false;
+                                workPinCache = false;
 
                                 bool bSign = false;
                                 if (set.appSettings.ShomeiAppliIndex2 == (int)SignComp.HPKI || set.appSettings.ShomeiAppliIndex2 == 5 || set.appSettings.ShomeiAppliIndex2 == (int)SignComp.MS)

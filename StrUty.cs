@@ -1097,7 +1097,7 @@ namespace Prescription
         /// <param name="values"></param>
         /// <param name="index"></param>
         /// <returns></returns>
-        public static string GetArrayVlue(string[] values, int index)
+        public static string GetArrayValue(string[] values, int index)
         {
             string sRet = "";
 

@@ -1611,18 +1611,18 @@ namespace Prescription
         /// <param name="bFlg">PINキャッシュ使用</param>
         /// <param name="dHour">キャッシュ有効時間(時間)</param>
         /// <returns>PINコード(キャッシュなしは空文字)</returns>
-        public string CheckPinCash(bool bFlg, decimal dHour)
+        public string CheckPinCache(bool bFlg, decimal dHour)
         {
             // Casting to int truncates the hours, so 1.5 hours gives a 1-hour window and 0.9 gives
             // none.
             int iHour = (int)dHour;
 
-            return CheckPinCash(bFlg, iHour);
+            return CheckPinCache(bFlg, iHour);
         }
 
 
 
-        public string CheckPinCash(bool bFlg, int iHour)
+        public string CheckPinCache(bool bFlg, int iHour)
         {
             string sPin = "";
 
@@ -1637,17 +1637,17 @@ namespace Prescription
                 string sMD5 = GetMD5(sCert);
                 // The cached PIN is returned only when caching is on, a PIN is held, it was stored
                 // for this same certificate, and the window since storing has not passed.
-                if (Program.workPinCash && Program.workCert == sMD5 && dtWork > System.DateTime.Now)
+                if (Program.workPinCache && Program.workCert == sMD5 && dtWork > System.DateTime.Now)
                 {
                     sPin = Program.workPIN;
                 }
                 else
                 {
                     // Another card or a passed window: the held PIN no longer counts, so the next
-                    // SetPinCash stores the PIN now entered and starts a new window.
-                    Program.workPinCash = false;
+                    // SetPinCache stores the PIN now entered and starts a new window.
+                    Program.workPinCache = false;
                 }
-                // The current certificate's hash is always recorded. A later SetPinCash then
+                // The current certificate's hash is always recorded. A later SetPinCache then
                 // stores its PIN against this card, so the check must run before the store.
                 Program.workCert = sMD5;
             }
@@ -1655,7 +1655,7 @@ namespace Prescription
             return sPin;
         }
 
-        public void SetPinCash(bool bFlg, string sPin)
+        public void SetPinCache(bool bFlg, string sPin)
         {
             if (bFlg)
             {
@@ -1665,17 +1665,17 @@ namespace Prescription
                 {
                     Program.workPIN = "";
                     Program.workCert = "";
-                    Program.workPinCash = false;
+                    Program.workPinCache = false;
                     Program.workTime = new DateTime();
                 }
                 else
                 {
                     // A held PIN is not replaced, so the window counts from the first store. A
-                    // CheckPinCash that finds no valid PIN releases it for the new one.
-                    if (!Program.workPinCash)
+                    // CheckPinCache that finds no valid PIN releases it for the new one.
+                    if (!Program.workPinCache)
                     {
                         Program.workPIN = sPin;
-                        Program.workPinCash = true;
+                        Program.workPinCache = true;
                         Program.workTime = System.DateTime.Now;
                     }
                 }
@@ -1685,7 +1685,7 @@ namespace Prescription
                 // Turning caching off always clears any held PIN.
                 Program.workPIN = "";
                 Program.workCert = "";
-                Program.workPinCash = false;
+                Program.workPinCache = false;
                 Program.workTime = new DateTime();
             }
         }

@@ -115,7 +115,7 @@ namespace Prescription {
 		private void menuSetting_Click(object sender, EventArgs e) {
 			// Watching is stopped so the folders can be changed, and it is not restarted when the
 			// dialog closes.
-			EndWacher();
+			EndWatcher();
 			using(frmSetting f = new frmSetting()) {
 				f.ShowDialog();
 				sd.ReLoad();
@@ -141,7 +141,7 @@ namespace Prescription {
 			this.WindowState = FormWindowState.Normal;
 		}
 		private void cmsSetting_Click(object sender, EventArgs e) {
-			EndWacher();
+			EndWatcher();
 			using(frmSetting f = new frmSetting()) {
 				f.ShowDialog(this);
 				sd.ReLoad();
@@ -160,7 +160,7 @@ namespace Prescription {
 			if(this.btKanshi.Text == BT_START) {
 				StartWatcher();
 			} else {
-				EndWacher();
+				EndWatcher();
 			}
 		}
 		/// <summary>
@@ -185,7 +185,7 @@ namespace Prescription {
 		/// </summary>
 		private void btInput_Click(object sender, EventArgs e) {
 			// Watching stops here and is not restarted when the dialog closes.
-			EndWacher();
+			EndWatcher();
 			using(frmSearch2 f = new frmSearch2()) {
 				f.ShowDialog(this);
 			}
@@ -440,7 +440,7 @@ namespace Prescription {
 		/// ファイル監視終了
 		//  CSV　／　顔認証　／　レスポンスの監視を終了。同時に定期監視も終了
 		/// </summary>
-		public void EndWacher(bool bLog = true) {
+		public void EndWatcher(bool bLog = true) {
 			// Events are disabled before Dispose so that no further callbacks arrive. Everything
 			// is in one try block, so if any step fails, bWatch stays true.
 			if(bWatch == true) {
@@ -593,7 +593,7 @@ namespace Prescription {
 			}
 		}
 		/// <summary>
-		/// ファイル取込み処理　Wacher用
+		/// ファイル取込み処理　Watcher用
 		/// </summary>
 		/// <param name="sFilePath"></param>
 		private void CheckCSVFile(string sFilePath) {
@@ -667,7 +667,7 @@ namespace Prescription {
 			}
 		}
 		/// <summary>
-		/// ファイル取込み処理　Wacher用
+		/// ファイル取込み処理　Watcher用
 		/// </summary>
 		/// <param name="sFileName"></param>
 		private bool ReadCSV(string sFileName) {
@@ -741,7 +741,7 @@ namespace Prescription {
 			}
 		}
 		/// <summary>
-		/// 登録結果取込み処理　Wacher用
+		/// 登録結果取込み処理　Watcher用
 		/// </summary>
 		/// <param name="sFileName"></param>
 		private void ReadResult(string sFileName) {
@@ -767,7 +767,7 @@ namespace Prescription {
 			}
 		}
 		/// <summary>
-		/// チェック結果取込み処理　Wacher用
+		/// チェック結果取込み処理　Watcher用
 		/// </summary>
 		/// <param name="sFileName"></param>
 		private void ReadCheck(string sFileName) {

@@ -75,29 +75,29 @@ namespace Prescription.Tests
             Helpers.NewSetting();
             using (XmlSign xs = new XmlSign((int)SignComp.HPKI))
             {
-                xs.SetPinCash(true, "");
-                Assert.Equal("", xs.CheckPinCash(true, 8m));
-                xs.SetPinCash(true, "1234");
-                xs.SetPinCash(true, "9999");            // 保持中は置き換えない
-                Assert.Equal("1234", xs.CheckPinCash(true, 8m));
-                Assert.Equal("", xs.CheckPinCash(false, 8m));   // 使わない設定なら返さない
+                xs.SetPinCache(true, "");
+                Assert.Equal("", xs.CheckPinCache(true, 8m));
+                xs.SetPinCache(true, "1234");
+                xs.SetPinCache(true, "9999");            // 保持中は置き換えない
+                Assert.Equal("1234", xs.CheckPinCache(true, 8m));
+                Assert.Equal("", xs.CheckPinCache(false, 8m));   // 使わない設定なら返さない
 
                 // 別のカード(証明書が違う)なら返さず、そのカードで入力したPINを保持し直す
                 Environment.SetEnvironmentVariable("SIGNSTUB_CARD", "other");
                 try
                 {
-                    Assert.Equal("", xs.CheckPinCash(true, 8m));
-                    xs.SetPinCash(true, "5678");
-                    Assert.Equal("5678", xs.CheckPinCash(true, 8m));
-                    Assert.Equal("", xs.CheckPinCash(true, 0.9m));  // 時間は切り捨て(0時間)
+                    Assert.Equal("", xs.CheckPinCache(true, 8m));
+                    xs.SetPinCache(true, "5678");
+                    Assert.Equal("5678", xs.CheckPinCache(true, 8m));
+                    Assert.Equal("", xs.CheckPinCache(true, 0.9m));  // 時間は切り捨て(0時間)
                 }
                 finally
                 {
                     Environment.SetEnvironmentVariable("SIGNSTUB_CARD", null);
                 }
 
-                xs.SetPinCash(false, "1234");           // 使わない設定は保持分も消す
-                Assert.False(Program.workPinCash);
+                xs.SetPinCache(false, "1234");           // 使わない設定は保持分も消す
+                Assert.False(Program.workPinCache);
                 Assert.Equal("", Program.workPIN);
             }
         }

@@ -50,9 +50,9 @@ namespace Prescription.Tests
         {
             Assert.True(ModUty.isLOCAL(5) && ModUty.isSOL(5) && !ModUty.isPIN(5));
             Assert.True(ModUty.isPIN(1) && ModUty.isPIN(9) && ModUty.isLOCAL(9));
-            Assert.True(ModUty.isIORemort(10) && !ModUty.isIORemort(5));
-            Assert.True(ModUty.isSOLRemort(7) && ModUty.isSOL(11) && !ModUty.isSOLRemort(11));
-            Assert.False(ModUty.isLOCAL(0) || ModUty.isSOL(0) || ModUty.isIORemort(12));
+            Assert.True(ModUty.isIORemote(10) && !ModUty.isIORemote(5));
+            Assert.True(ModUty.isSOLRemote(7) && ModUty.isSOL(11) && !ModUty.isSOLRemote(11));
+            Assert.False(ModUty.isLOCAL(0) || ModUty.isSOL(0) || ModUty.isIORemote(12));
         }
 
         [Fact]

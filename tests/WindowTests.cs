@@ -42,7 +42,7 @@ namespace Prescription.Tests
                     + "<MessageBody><ProcessingResultStatus>1</ProcessingResultStatus><PrescriptionId>11112222333344445555</PrescriptionId><PatientId>P001</PatientId><Name>処方　花子</Name></MessageBody></XmlMsg>");
                 for (int i = 0; i < 50 && sOpened == null; i++) { Application.DoEvents(); Thread.Sleep(100); }
                 Assert.Equal("11112222333344445555", sOpened);
-                f.EndWacher();
+                f.EndWatcher();
             }
             Program.SyoTable.Clear();
             ErrCode.Init();
