@@ -608,7 +608,7 @@ namespace Prescription
                                 // Only signing module indexes 1, 5 and 9 set bSign. Any other
                                 // non-zero index signs without it. The same rule is repeated in
                                 // the change and multi paths.
-                                if (set.appSettings.ShomeiAppliIndex2 == (int)SignComp.HPKI || set.appSettings.ShomeiAppliIndex2 == 5 || set.appSettings.ShomeiAppliIndex2 == (int)SignComp.MS)
+                                if (ModUty.isLOCAL(set.appSettings.ShomeiAppliIndex2))
                                 {
                                     bSign = true;
                                 }
@@ -809,7 +809,7 @@ namespace Prescription
                                 workPinCache = false;
 
                                 bool bSign = false;
-                                if (set.appSettings.ShomeiAppliIndex2 == (int)SignComp.HPKI || set.appSettings.ShomeiAppliIndex2 == 5 || set.appSettings.ShomeiAppliIndex2 == (int)SignComp.MS)
+                                if (ModUty.isLOCAL(set.appSettings.ShomeiAppliIndex2))
                                 {
                                     bSign = true;
                                 }
@@ -1088,7 +1088,7 @@ namespace Prescription
             workPIN = sPin;
 
             bool bSign = false;
-            if (set.appSettings.ShomeiAppliIndex2 == (int)SignComp.HPKI || set.appSettings.ShomeiAppliIndex2 == 5 || set.appSettings.ShomeiAppliIndex2 == (int)SignComp.MS)
+            if (ModUty.isLOCAL(set.appSettings.ShomeiAppliIndex2))
             {
                 bSign = true;
             }
